@@ -1,0 +1,4 @@
+public sealed class ServerEndpoint
+{
+    private string url;
+}

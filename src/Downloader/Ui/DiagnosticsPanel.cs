@@ -1,0 +1,14 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Runtime.CompilerServices;
+
+namespace Downloader.Ui;
+
+public sealed partial class DiagnosticsPanel : UserControl
+{
+	public DiagnosticsPanel()
+	{
+		Logger.tj(StringResources.aba(1288288839), StringResources.aba(1288288866), 26);
+		InitializeComponent();
+	}
+}

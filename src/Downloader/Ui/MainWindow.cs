@@ -1,0 +1,74 @@
+using System;
+using System.ComponentModel;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Interop;
+using System.Runtime.CompilerServices;
+using System.Windows.Media.Animation;
+
+namespace Downloader.Ui;
+
+public sealed partial class MainWindow : Window
+{
+	public MainWindow()
+	{
+		InitializeComponent();
+		viewModel = new global::MainViewModel();
+		base.DataContext = viewModel;
+		NotificationService.sy().sy(OnStatusMessage);
+		viewModel.PropertyChanged += OnViewModelPropertyChanged;
+		AnimateContent();
+	}
+
+	protected HwndSource GetHwndSource()
+	{
+		return PresentationSource.FromVisual(this) as HwndSource;
+	}
+
+	protected override void OnSourceInitialized(EventArgs e)
+	{
+		base.OnSourceInitialized(e);
+		GetHwndSource().AddHook(WndProc);
+		SimConnectManager.vj().vj(GetHwndSource().Handle);
+	}
+
+	private IntPtr WndProc(IntPtr hwnd, int msg, IntPtr wParam, IntPtr lParam, ref bool handled)
+	{
+		try
+		{
+			if (msg == SimConnectManager.vj().akc())
+			{
+				Logger.tj(StringResources.aba(1288282867), StringResources.aba(1288282769), 65);
+				SimConnectManager.vj().vr();
+			}
+		}
+		catch (Exception)
+		{
+			Logger.tl(StringResources.aba(1288282468), StringResources.aba(1288282769), 71);
+		}
+		return IntPtr.Zero;
+	}
+
+	private void OnViewModelPropertyChanged(object sender, PropertyChangedEventArgs e)
+	{
+		if (e.PropertyName == StringResources.aba(1288285669))
+		{
+			AnimateContent();
+		}
+	}
+
+	private void AnimateContent()
+	{
+		DoubleAnimation doubleAnimation = new DoubleAnimation
+		{
+			From = 0.0,
+			To = 1.0,
+			Duration = TimeSpan.FromMilliseconds(500L),
+			FillBehavior = FillBehavior.HoldEnd
+		};
+		DoubleAnimation fadeIn = doubleAnimation;
+		ContentHost.BeginAnimation(UIElement.OpacityProperty, fadeIn);
+	}
+
+	private readonly global::MainViewModel viewModel;
+}

@@ -1,0 +1,39 @@
+using System;
+using System.Globalization;
+using System.Windows.Data;
+using System.Runtime.CompilerServices;
+
+namespace Downloader.Ui;
+
+public sealed class ProgressSizeConverter : IMultiValueConverter
+{
+	public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
+	{
+		if (values.Length >= 2)
+		{
+			object obj = values[0];
+			if (obj is double)
+			{
+				double received = (double)obj;
+				obj = values[1];
+				if (obj is double)
+				{
+					double total = (double)obj;
+					double receivedMb = received / 1048576.0;
+					double totalMb = total / 1048576.0;
+					if (totalMb >= 1024.0)
+					{
+						return (receivedMb / 1024.0).ToString(StringResources.aba(1288277847)) + StringResources.aba(1288277836) + (totalMb / 1024.0).ToString(StringResources.aba(1288277847)) + StringResources.aba(1288277826);
+					}
+					return receivedMb.ToString(StringResources.aba(1288277847)) + StringResources.aba(1288277836) + totalMb.ToString(StringResources.aba(1288277847)) + StringResources.aba(1288277880);
+				}
+			}
+		}
+		return string.Empty;
+	}
+
+	public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)
+	{
+		throw new NotSupportedException();
+	}
+}

@@ -1,0 +1,347 @@
+using System.ComponentModel;
+
+public sealed partial class ProductViewModel : INotifyPropertyChanged
+{
+    private int productId;
+    private string productName;
+    private string downloadUrl2020;
+    private string downloadUrl2024;
+    private string installedVersion2020;
+    private string installedVersion2024;
+    private string changeLog;
+    private string logTitle;
+    private string installedPath2020;
+    private string installedPath2024;
+    private ProductKind accessType;
+    private bool isAvailable2020 = false;
+    private bool isAvailable2024 = false;
+    private bool isProductInstalled2020 = false;
+    private bool isProductInstalled2024 = false;
+    private bool hasUpdate2020 = false;
+    private bool hasUpdate2024 = false;
+    private bool hasAccess = false;
+    private bool isInstalling2020 = false;
+    private bool isInstalling2024 = false;
+    private ButtonModel button2020L;
+    private ButtonModel button2020R;
+    private ButtonModel button2024L;
+    private ButtonModel button2024R;
+
+    public ProductViewModel(int productId)
+    {
+        this.ProductId = productId;
+        ProductCatalog.Subscribe(OnCatalogChanged);
+        this.LoadProductData();
+    }
+
+    public int ProductId
+    {
+        get
+        {
+            return this.productId;
+        }
+        private set
+        {
+            this.productId = value;
+        }
+    }
+
+    public string ProductName
+    {
+        get
+        {
+            return this.productName;
+        }
+        private set
+        {
+            this.productName = value;
+        }
+    }
+
+    public string DownloadUrl2020
+    {
+        get
+        {
+            return this.downloadUrl2020;
+        }
+        private set
+        {
+            this.downloadUrl2020 = value;
+        }
+    }
+
+    public string DownloadUrl2024
+    {
+        get
+        {
+            return this.downloadUrl2024;
+        }
+        private set
+        {
+            this.downloadUrl2024 = value;
+        }
+    }
+
+    public string InstalledVersion2020
+    {
+        get
+        {
+            return this.installedVersion2020;
+        }
+        private set
+        {
+            this.installedVersion2020 = value;
+        }
+    }
+
+    public string InstalledVersion2024
+    {
+        get
+        {
+            return this.installedVersion2024;
+        }
+        private set
+        {
+            this.installedVersion2024 = value;
+        }
+    }
+
+    public string ChangeLog
+    {
+        get
+        {
+            return this.changeLog;
+        }
+        private set
+        {
+            this.changeLog = value;
+        }
+    }
+
+    public string LogTitle
+    {
+        get
+        {
+            return this.logTitle;
+        }
+        private set
+        {
+            this.logTitle = value;
+        }
+    }
+
+    public string InstalledPath2020
+    {
+        get
+        {
+            return this.installedPath2020;
+        }
+        private set
+        {
+            this.installedPath2020 = value;
+        }
+    }
+
+    public string InstalledPath2024
+    {
+        get
+        {
+            return this.installedPath2024;
+        }
+        private set
+        {
+            this.installedPath2024 = value;
+        }
+    }
+
+    public ProductKind AccessType
+    {
+        get
+        {
+            return this.accessType;
+        }
+        private set
+        {
+            this.accessType = value;
+        }
+    }
+
+    public bool IsAvailable2020
+    {
+        get
+        {
+            return this.isAvailable2020;
+        }
+        set
+        {
+            if (this.SetProperty<bool>(ref this.isAvailable2020, value, "IsAvailable2020"))
+            {
+                this.UpdateButtons();
+            }
+        }
+    }
+
+    public bool IsAvailable2024
+    {
+        get
+        {
+            return this.isAvailable2024;
+        }
+        set
+        {
+            if (this.SetProperty<bool>(ref this.isAvailable2024, value, "IsAvailable2024"))
+            {
+                this.UpdateButtons();
+            }
+        }
+    }
+
+    public bool IsProductInstalled2020
+    {
+        get
+        {
+            return this.isProductInstalled2020;
+        }
+        set
+        {
+            if (this.SetProperty<bool>(ref this.isProductInstalled2020, value, "IsProductInstalled2020"))
+            {
+                this.UpdateButtons();
+            }
+        }
+    }
+
+    public bool IsProductInstalled2024
+    {
+        get
+        {
+            return this.isProductInstalled2024;
+        }
+        set
+        {
+            if (this.SetProperty<bool>(ref this.isProductInstalled2024, value, "IsProductInstalled2024"))
+            {
+                this.UpdateButtons();
+            }
+        }
+    }
+
+    public bool HasUpdate2020
+    {
+        get
+        {
+            return this.hasUpdate2020;
+        }
+        set
+        {
+            if (this.SetProperty<bool>(ref this.hasUpdate2020, value, "HasUpdate2020"))
+            {
+                this.UpdateButtons();
+            }
+        }
+    }
+
+    public bool HasUpdate2024
+    {
+        get
+        {
+            return this.hasUpdate2024;
+        }
+        set
+        {
+            if (this.SetProperty<bool>(ref this.hasUpdate2024, value, "HasUpdate2024"))
+            {
+                this.UpdateButtons();
+            }
+        }
+    }
+
+    public bool HasAccess
+    {
+        get
+        {
+            return this.hasAccess;
+        }
+        set
+        {
+            if (this.SetProperty<bool>(ref this.hasAccess, value, "HasAccess"))
+            {
+                this.UpdateButtons();
+            }
+        }
+    }
+
+    public bool IsInstalling2020
+    {
+        get
+        {
+            return this.isInstalling2020;
+        }
+        set
+        {
+            this.isInstalling2020 = value;
+        }
+    }
+
+    public bool IsInstalling2024
+    {
+        get
+        {
+            return this.isInstalling2024;
+        }
+        set
+        {
+            this.isInstalling2024 = value;
+        }
+    }
+
+    public ButtonModel Button2020L
+    {
+        get
+        {
+            return this.button2020L;
+        }
+        private set
+        {
+            this.button2020L = value;
+        }
+    }
+
+    public ButtonModel Button2020R
+    {
+        get
+        {
+            return this.button2020R;
+        }
+        private set
+        {
+            this.button2020R = value;
+        }
+    }
+
+    public ButtonModel Button2024L
+    {
+        get
+        {
+            return this.button2024L;
+        }
+        private set
+        {
+            this.button2024L = value;
+        }
+    }
+
+    public ButtonModel Button2024R
+    {
+        get
+        {
+            return this.button2024R;
+        }
+        private set
+        {
+            this.button2024R = value;
+        }
+    }
+
+    public event PropertyChangedEventHandler PropertyChanged;
+}

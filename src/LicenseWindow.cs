@@ -1,0 +1,93 @@
+using System;
+using System.Diagnostics;
+using System.IO.Compression;
+using System.Net.Http;
+using System.Security.Cryptography;
+using System.Text.Json;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Threading;
+
+namespace Downloader.Ui
+{
+    // 商品详情窗口
+    public sealed partial class LicenseWindow : Window
+    {
+        private readonly ProductData _product;
+        private readonly bool _isAlternate;
+
+        public LicenseWindow(int productId, bool isAlternate)
+        {
+            InitializeComponent();
+            _isAlternate = isAlternate;
+            _product = ProductCatalog.mt(productId);
+            NA_UpdateUI();
+        }
+
+        private void NA_UpdateUI()
+        {
+            ProductNameText.Text = StringResources.aba(1288284158) + _product.ProductName;
+            if (_isAlternate)
+            {
+                if (_product.akr()) CheckButton.IsEnabled = false;
+            }
+            else
+            {
+                if (_product.aks()) CheckButton.IsEnabled = false;
+            }
+            LicenseInfoText.Text = StringResources.aba(1288284145) + _product.zx();
+        }
+
+        private void NA_Close_Click(object sender, RoutedEventArgs e)
+        {
+            Close();
+        }
+
+        private void NA_Share_Click(object sender, RoutedEventArgs e)
+        {
+            string link = _isAlternate ? _product.akq() : _product.zq();
+            if (string.IsNullOrEmpty(link)) { NotificationService.sy().sy(StringResources.aba(1288284055), MessageSeverity.Error); return; }
+            Process.Start(new ProcessStartInfo(link) { UseShellExecute = true });
+        }
+
+        private async void NA_Local_Click(object sender, RoutedEventArgs e)
+        {
+            NotificationService.sy().sy(StringResources.aba(1288282539), MessageSeverity.Info);
+            Close();
+            var od = new Microsoft.Win32.OpenFileDialog { Filter = StringResources.aba(1288282182), FilterIndex = 1, Multiselect = false };
+
+            if (od.ShowDialog() == true)
+            {
+                var p_nme = od.FileName;
+                Logger.ti(StringResources.aba(1288282132) + p_nme, StringResources.aba(1288282154), 113);
+
+                if (await UpdateManager.fr(_product.zm(), p_nme, _isAlternate))
+                {
+                    Logger.ti(StringResources.aba(1288282295) + _product.ProductName + StringResources.aba(1288283993), StringResources.aba(1288282154), 120);
+                    NotificationService.sy().sy(_product.ProductName + StringResources.aba(1288284024), MessageSeverity.Success);
+                }
+                else
+                {
+                    Logger.tl(StringResources.aba(1288282295) + _product.ProductName + StringResources.aba(1288283931), StringResources.aba(1288282154), 125);
+                    NotificationService.sy().sy(StringResources.aba(1288283914) + _product.ProductName + StringResources.aba(1288279758), MessageSeverity.Error);
+                }
+            }
+        }
+
+        private async void NA_Download_Update_Click(object sender, RoutedEventArgs e)
+        {
+            NotificationService.sy().sy(StringResources.aba(1288283955), MessageSeverity.Info);
+            Close();
+            if (await UpdateManager.fs(_product.zm(), _isAlternate))
+            {
+                Logger.ti(StringResources.aba(1288284119) + _product.ProductName + StringResources.aba(1288283993), StringResources.aba(1288282154), 87);
+                NotificationService.sy().sy(_product.ProductName + StringResources.aba(1288284024), MessageSeverity.Success);
+            }
+            else
+            {
+                Logger.tl(StringResources.aba(1288284119) + _product.ProductName + StringResources.aba(1288283931), StringResources.aba(1288282154), 92);
+                NotificationService.sy().sy(StringResources.aba(1288283914) + _product.ProductName + StringResources.aba(1288279758), MessageSeverity.Error);
+            }
+        }
+    }
+}

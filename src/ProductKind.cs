@@ -1,0 +1,15 @@
+using System.IO.Compression;
+using System.Net.Http;
+using System.Security.Cryptography;
+using System.Text.Json;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Threading;
+
+public enum ProductKind : int
+{
+    NONE,
+    TEST,
+    PURCHASE_PERSONAL,
+    PURCHASE_BUSINESS
+}

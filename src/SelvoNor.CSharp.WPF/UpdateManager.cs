@@ -1,0 +1,527 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows;
+using Downloader.Ui;
+
+public static partial class UpdateManager
+{
+    private static CancellationTokenSource cancellationSource;
+    private static string primaryRoot = string.Empty;
+    private static string secondaryRoot = string.Empty;
+    private static bool primaryRootCached = false;
+    private static bool secondaryRootCached = false;
+
+    public static async Task<bool> InstallAsync(int Timeout, bool Verbose)
+    {
+        StatusLogger logger = new StatusLogger(Timeout, Verbose, StringResources.aba(1288281841));
+        string zipPath = null;
+        cancellationSource?.Dispose();
+        cancellationSource = new CancellationTokenSource();
+        try
+        {
+            logger.sm((string)null);
+            logger.sm(true);
+            bool valid = await ValidateAsync(logger);
+            if (!valid)
+            {
+                return false;
+            }
+            string installDirectory = await ResolveInstallDirectoryAsync(logger);
+            if (string.IsNullOrEmpty(installDirectory))
+            {
+                return false;
+            }
+            zipPath = await DownloadPackageAsync(logger);
+            if (string.IsNullOrEmpty(zipPath))
+            {
+                return false;
+            }
+            bool installed = await InstallPackageAsync(logger, zipPath, installDirectory, false);
+            if (installed)
+            {
+                logger.ajw();
+            }
+            return installed;
+        }
+        catch (OperationCanceledException)
+        {
+            logger.sn("Installation was cancelled by the user");
+            NotificationService.sy().sy("Installation cancelled", MessageSeverity.Info, null);
+            return false;
+        }
+        catch (Exception ex)
+        {
+            logger.sm("Installation failed: " + ex.Message, ex);
+            NotificationService.sy().sy("Installation failed: " + ex.Message, MessageSeverity.Error, null);
+            return false;
+        }
+        finally
+        {
+            if (!string.IsNullOrEmpty(zipPath))
+            {
+                await DeletePackageFileAsync(zipPath);
+            }
+            logger.sm(false);
+            DownloadProgress.Instance.Finish();
+            cancellationSource?.Dispose();
+            cancellationSource = null;
+        }
+    }
+
+    private static async Task<List<DownloadInfo>> GetChangedFilesAsync(StatusLogger logger, Record manifest, string installRoot)
+    {
+        List<DownloadInfo> filesToDownload2 = new List<DownloadInfo>();
+        try
+        {
+            logger.sn(StringResources.aba(1288275088));
+            foreach (DownloadInfo file in manifest.content)
+            {
+                string localPath = Path.Combine(installRoot, file.local_path);
+                bool needsDownload = false;
+                if (!File.Exists(localPath))
+                {
+                    logger.sn("Local file missing: " + file.local_path);
+                    needsDownload = true;
+                }
+                else
+                {
+                    FileInfo localFileInfo = new FileInfo(localPath);
+                    if (localFileInfo.Length != file.FileSize)
+                    {
+                        logger.sn("File size mismatch: " + file.local_path + ", local file size: " + localFileInfo.Length + ", remote file size: " + file.FileSize + "");
+                        needsDownload = true;
+                    }
+                }
+                if (needsDownload)
+                {
+                    filesToDownload2.Add(file);
+                }
+            }
+            logger.sn($"Downloaded {filesToDownload2.Count} of {manifest.content.Count} files");
+            return filesToDownload2;
+        }
+        catch (Exception ex)
+        {
+            logger.sm(StringResources.aba(1288281066) + ex.Message, ex);
+            throw;
+        }
+    }
+
+    private static async Task<string> ResolveInstallDirectoryAsync(StatusLogger logger)
+    {
+        bool item = logger.ajt() ? primaryRootCached : secondaryRootCached;
+        string text = logger.ajt() ? primaryRoot : secondaryRoot;
+        if (!item)
+        {
+            logger.so("JalteLix root not cached, running discovery");
+            text = aji();
+            if (string.IsNullOrEmpty(text))
+            {
+                logger.sn("No installation found");
+                return null;
+            }
+        }
+        text = Path.Combine(text, "..");
+        logger.sn("JalteLix root found: " + text);
+        return text;
+    }
+
+    public static async Task<bool> InstallFromPackageAsync(int Timeout, bool Verbose, string PackageName)
+    {
+        StatusLogger logger = new StatusLogger(Timeout, Verbose, StringResources.aba(1288275449));
+        cancellationSource?.Dispose();
+        cancellationSource = new CancellationTokenSource();
+        try
+        {
+            logger.sm("Fetching JalteLix package from path: " + Path.GetFileName(PackageName));
+            logger.sm(true);
+            DownloadProgress.Instance.SetVisibility(true);
+            string folderPath = await ResolveInstallDirectoryAsync(logger);
+            if (string.IsNullOrEmpty(folderPath))
+            {
+                return false;
+            }
+            bool installed = await InstallPackageAsync(logger, PackageName, folderPath, true);
+            if (installed)
+            {
+                logger.ajw();
+            }
+            return installed;
+        }
+        catch (Exception ex)
+        {
+            logger.sm("Failed to install JalteLix package: " + ex.Message, ex);
+            return false;
+        }
+        finally
+        {
+            logger.sm(false);
+            DownloadProgress.Instance.SetVisibility(false);
+            cancellationSource?.Dispose();
+            cancellationSource = null;
+        }
+    }
+
+    private static async Task<bool> ValidateAsync(StatusLogger logger)
+    {
+        string remote = logger.ajt() ? logger.ajv().ako() : logger.ajv().zp();
+        if (string.IsNullOrEmpty(logger.ajt() ? logger.ajv().zo() : logger.ajv().zr()))
+        {
+            logger.sm(StringResources.aba(1288278795), null);
+            NotificationService.sy().sy(StringResources.aba(1288279004), MessageSeverity.Error, null);
+            return false;
+        }
+        if (string.IsNullOrEmpty(remote))
+        {
+            logger.sm(StringResources.aba(1288279022), null);
+            NotificationService.sy().sy(StringResources.aba(1288278927), MessageSeverity.Error, null);
+            return false;
+        }
+        logger.sn(StringResources.aba(1288278957));
+        return true;
+    }
+
+    private static async Task<bool> InstallPackageAsync(StatusLogger logger, string PackagePath, string PackageName, bool Silent)
+    {
+        try
+        {
+            logger.sn(StringResources.aba(1288281898) + Path.GetFileName(PackagePath));
+            if (!ajm(PackagePath))
+            {
+                logger.sm(StringResources.aba(1288282057), null);
+                return false;
+            }
+            if (!Silent)
+            {
+                DownloadProgress.Instance.SetVisibility(true);
+            }
+            DownloadProgress.Instance.UpdateStatusText(StringResources.aba(1288280597) + logger.ajv().ProductName + StringResources.aba(1288277790));
+            logger.sn(StringResources.aba(1288281990) + PackageName);
+            await Task.Run(() => ZipFile.ExtractToDirectory(PackagePath, PackageName, true));
+            logger.sn(StringResources.aba(1288282032));
+            if (!Silent)
+            {
+                DownloadProgress.Instance.SetVisibility(false);
+            }
+            string version = Silent ? ajn(PackagePath) : await GetLatestVersionAsync(logger);
+            ProductCatalog.mt(logger.ajv().zm(), version, PackageName, logger.ajt());
+            logger.sn(StringResources.aba(1288281669) + version);
+            return true;
+        }
+        catch (Exception ex)
+        {
+            if (!Silent)
+            {
+                DownloadProgress.Instance.SetVisibility(false);
+            }
+            logger.sm(StringResources.aba(1288281618) + ex.Message, ex);
+            if (Silent)
+            {
+                MessageBox.Show("Installation failed: " + ex.Message, StringResources.aba(1288281800), MessageBoxButton.OK, MessageBoxImage.Error);
+            }
+            return false;
+        }
+    }
+
+    private static async Task DeleteDirectoryAsync(string Directory)
+    {
+        try
+        {
+            if (System.IO.Directory.Exists(Directory))
+            {
+                await Task.Run(() => System.IO.Directory.Delete(Directory, true));
+                Logger.tj("Successfully deleted temporary zip file " + Directory, StringResources.aba(1288275644), 723);
+            }
+        }
+        catch (Exception ex)
+        {
+            Logger.tk("Error deleting zip file: " + ex.Message, StringResources.aba(1288275644), 728);
+        }
+    }
+
+    private static async Task DownloadFilesAsync(StatusLogger logger, List<DownloadInfo> files, string baseUrl, string targetDirectory)
+    {
+        int FileCount = files.Count;
+        int FilesDone = 0;
+        long totalDownloadSize = files.Sum(f => f.FileSize);
+        long BytesDone = 0L;
+        try
+        {
+            logger.sn($"Calculating total download size for {FileCount} files");
+            DownloadProgress.Instance.UpdateDownloadStatus(StringResources.aba(1288280491), totalDownloadSize, 0L, string.Empty);
+            foreach (DownloadInfo fileToDownload in files)
+            {
+                cancellationSource.Token.ThrowIfCancellationRequested();
+                FilesDone++;
+                logger.sn($"Downloading file {FilesDone}/{FileCount}: {fileToDownload.local_path}");
+                string FileName = Path.GetFileName(fileToDownload.local_path);
+                string downloadUrl = baseUrl + fileToDownload.local_path.Replace('\\', '/');
+                string downloadFolderPath = Path.Combine(targetDirectory, fileToDownload.local_path);
+                Directory.CreateDirectory(Path.GetDirectoryName(downloadFolderPath));
+                await RemoteApi.oh(downloadUrl, downloadFolderPath, (long current, long total, string speed) =>
+                {
+                    DownloadProgress.Instance.UpdateDownloadStatus($"{FileName} ({FilesDone}/{FileCount})", BytesDone + total, BytesDone + current, speed);
+                }, cancellationSource.Token);
+                BytesDone += fileToDownload.FileSize;
+            }
+            DownloadProgress.Instance.Hide();
+            logger.sn(StringResources.aba(1288280174));
+        }
+        catch (OperationCanceledException)
+        {
+            DownloadProgress.Instance.Hide();
+            logger.sn("Download operation was cancelled");
+            throw;
+        }
+        catch (Exception ex)
+        {
+            DownloadProgress.Instance.Hide();
+            logger.sm("Failed to download JalteLix package: " + ex.Message, ex);
+            throw;
+        }
+    }
+
+    public static async Task<bool> UpdateAsync(int Timeout, bool Verbose)
+    {
+        StatusLogger logger = new StatusLogger(Timeout, Verbose, StringResources.aba(1288278902));
+        cancellationSource?.Dispose();
+        cancellationSource = new CancellationTokenSource();
+        try
+        {
+            logger.sm((string)null);
+            logger.sm(true);
+            bool valid = await ValidateAsync(logger);
+            if (!valid)
+            {
+                return false;
+            }
+            bool updated = await ApplyPartialUpdateAsync(logger);
+            if (updated)
+            {
+                logger.ajw();
+            }
+            return updated;
+        }
+        catch (OperationCanceledException)
+        {
+            logger.sn("Installation was cancelled by the user");
+            NotificationService.sy().sy(StringResources.aba(1288278891), MessageSeverity.Info, null);
+            return false;
+        }
+        catch (Exception ex)
+        {
+            logger.sm("Failed to install JalteLix package: " + ex.Message, ex);
+            NotificationService.sy().sy("Failed to install JalteLix package: " + ex.Message, MessageSeverity.Error, null);
+            return false;
+        }
+        finally
+        {
+            logger.sm(false);
+            DownloadProgress.Instance.Finish();
+            cancellationSource?.Dispose();
+            cancellationSource = null;
+        }
+    }
+
+    private static async Task<string> GetLatestVersionAsync(StatusLogger logger)
+    {
+        try
+        {
+            Record val = await RemoteApi.oh(logger.ajt() ? logger.ajv().zo() : logger.ajv().zr());
+            return val.version;
+        }
+        catch (Exception ex)
+        {
+            logger.so(StringResources.aba(1288281878) + ex.Message);
+            return StringResources.aba(1288275671);
+        }
+    }
+
+    private static async Task DeletePackageFileAsync(string FilePath)
+    {
+        try
+        {
+            if (!string.IsNullOrEmpty(FilePath) && File.Exists(FilePath))
+            {
+                await Task.Run(() => File.Delete(FilePath));
+                Logger.tj($"Successfully deleted folder {Path.GetFileName(FilePath)}", StringResources.aba(1288275644), 739);
+            }
+            string TargetDirectory = Path.GetDirectoryName(FilePath);
+            if (Directory.Exists(TargetDirectory) && !Directory.EnumerateFileSystemEntries(TargetDirectory).Any())
+            {
+                await Task.Run(() => Directory.Delete(TargetDirectory));
+                Logger.tj("Successfully deleted parent folder", StringResources.aba(1288275644), 746);
+            }
+        }
+        catch (Exception ex)
+        {
+            Logger.tk("Error deleting folder: " + ex.Message, StringResources.aba(1288275644), 751);
+        }
+    }
+
+    private static async Task CopyFilesAsync(StatusLogger logger, List<DownloadInfo> files, string sourceRoot, string targetRoot)
+    {
+        int fileCount = files.Count;
+        int copied = 0;
+        try
+        {
+            logger.sn($"{StringResources.aba(1288280970)}{fileCount}{StringResources.aba(1288281021)}");
+            DownloadProgress.Instance.SetVisibility(true);
+            DownloadProgress.Instance.UpdateProgress(StringResources.aba(1288280651), fileCount, 0d);
+            foreach (DownloadInfo file in files)
+            {
+                cancellationSource.Token.ThrowIfCancellationRequested();
+                copied++;
+                string SourcePath = Path.Combine(sourceRoot, file.local_path);
+                string TargetPath = Path.Combine(targetRoot, file.local_path);
+                logger.sn($"{StringResources.aba(1288280681)}{copied}/{fileCount}: {file.local_path}");
+                DownloadProgress.Instance.UpdateProgressText(copied - 1, StringResources.aba(1288280597) + Path.GetFileName(file.local_path) + StringResources.aba(1288277790));
+                Directory.CreateDirectory(Path.GetDirectoryName(TargetPath));
+                await Task.Run(() => File.Copy(SourcePath, TargetPath, true));
+                DownloadProgress.Instance.UpdateProgressText(copied, StringResources.aba(1288280579) + Path.GetFileName(file.local_path));
+            }
+            DownloadProgress.Instance.SetVisibility(false);
+            DownloadProgress.Instance.Hide();
+            logger.sn(StringResources.aba(1288280624));
+        }
+        catch (OperationCanceledException)
+        {
+            DownloadProgress.Instance.SetVisibility(false);
+            DownloadProgress.Instance.Hide();
+            logger.sn(StringResources.aba(1288280780));
+            throw;
+        }
+        catch (Exception ex)
+        {
+            DownloadProgress.Instance.SetVisibility(false);
+            DownloadProgress.Instance.Hide();
+            logger.sm(StringResources.aba(1288280810) + ex.Message, ex);
+            throw;
+        }
+    }
+
+    public static async Task<bool> UninstallAsync(int Timeout, bool Verbose)
+    {
+        StatusLogger logger = new StatusLogger(Timeout, Verbose, StringResources.aba(1288281789));
+        try
+        {
+            logger.sm((string)null);
+            if (logger.ajv() == null)
+            {
+                logger.sm(StringResources.aba(1288281773), null);
+                return false;
+            }
+            string SourceDirectory = Verbose ? logger.ajv().zv() : logger.ajv().zw();
+            if (!DirectoryCleaner.aaa(SourceDirectory))
+            {
+                logger.so(StringResources.aba(1288281429) + SourceDirectory + StringResources.aba(1288281450));
+                ProductCatalog.mt(Timeout, Verbose);
+                return true;
+            }
+            logger.sn(StringResources.aba(1288281354) + SourceDirectory);
+            await Task.Run(() => Directory.Delete(SourceDirectory, true));
+            ProductCatalog.mt(Timeout, Verbose);
+            logger.ajw();
+            return true;
+        }
+        catch (Exception ex)
+        {
+            logger.sm(StringResources.aba(1288281378) + ex.Message, ex);
+            return false;
+        }
+    }
+
+    private static async Task<string> DownloadPackageAsync(StatusLogger logger)
+    {
+        try
+        {
+            logger.sn(StringResources.aba(1288280719));
+            Record manifest = await RemoteApi.oh(logger.ajt() ? logger.ajv().zo() : logger.ajv().zr());
+            logger.sn(StringResources.aba(1288280746) + manifest.version);
+            string tempPath = Path.Combine(Path.GetTempPath(), "InstallerTemp");
+            Directory.CreateDirectory(tempPath);
+            string tempFilePath = Path.Combine(tempPath, $"{logger.ajv().ProductName}{StringResources.aba(1288275456)}{DateTime.Now:yyyyMMdd_HHmmss}.zip");
+            string remote = logger.ajt() ? logger.ajv().ako() : logger.ajv().zp();
+            logger.sn("Downloading latest JalteLix version from path: " + remote);
+            await RemoteApi.oh(remote, tempFilePath, cancellationSource.Token);
+            logger.sn("Latest JalteLix version downloaded to temporary file path: " + Path.GetFileName(tempFilePath));
+            return tempFilePath;
+        }
+        catch (OperationCanceledException)
+        {
+            logger.sn("JalteLix package download was cancelled");
+            throw;
+        }
+        catch (Exception ex)
+        {
+            logger.sm("Failed to download JalteLix package: " + ex.Message, ex);
+            throw;
+        }
+    }
+
+    private static async Task<bool> ApplyPartialUpdateAsync(StatusLogger logger)
+    {
+        string tempDirectory = null;
+        try
+        {
+            logger.sn(StringResources.aba(1288281547));
+            Record manifest = await RemoteApi.oh(logger.ajt() ? logger.ajv().zo() : logger.ajv().zr());
+            logger.sn(StringResources.aba(1288280746) + manifest.version);
+            if (!manifest.allow_partial_update)
+            {
+                logger.sm(StringResources.aba(1288281576), null);
+                return false;
+            }
+            string installDirectory = logger.ajt() ? logger.ajv().zv() : logger.ajv().zw();
+            if (string.IsNullOrEmpty(installDirectory) || !Directory.Exists(installDirectory))
+            {
+                logger.sm(StringResources.aba(1288281525), null);
+                return false;
+            }
+            tempDirectory = Path.Combine(Path.GetTempPath(), "InstallerTemp", $"{StringResources.aba(1288281202)}{DateTime.Now:yyyyMMdd_HHmmss}");
+            Directory.CreateDirectory(tempDirectory);
+            logger.sn(StringResources.aba(1288281188) + tempDirectory);
+            string remote = logger.ajt() ? logger.ajv().ako() : logger.ajv().zp();
+            string baseUrl = fr(remote);
+            logger.sn(StringResources.aba(1288281088) + baseUrl);
+            List<DownloadInfo> trimmedList = await GetChangedFilesAsync(logger, manifest, installDirectory);
+            if (trimmedList.Count == 0)
+            {
+                logger.sn("Skipping download. No changes detected");
+                ProductCatalog.mt(logger.ajv().zm(), manifest.version, installDirectory, logger.ajt());
+                logger.sn("Updated local version to: " + manifest.version);
+                return true;
+            }
+            Logger.tj(
+                $"Number of files in this update: {trimmedList.Count}; Total packaging size: {trimmedList.Sum(f => f.FileSize) / 1024L / 1024L} MB",
+                StringResources.aba(1288275644), 400);
+            await DownloadFilesAsync(logger, trimmedList, baseUrl, tempDirectory);
+            await CopyFilesAsync(logger, trimmedList, tempDirectory, installDirectory);
+            ProductCatalog.mt(logger.ajv().zm(), manifest.version, installDirectory, logger.ajt());
+            logger.sn("Updated local version to: " + manifest.version);
+            return true;
+        }
+        catch (OperationCanceledException)
+        {
+            logger.sn("Installation was cancelled by the user");
+            throw;
+        }
+        catch (Exception ex)
+        {
+            logger.sm("Failed to install JalteLix package: " + ex.Message, ex);
+            throw;
+        }
+        finally
+        {
+            if (!string.IsNullOrEmpty(tempDirectory))
+            {
+                await DeleteDirectoryAsync(tempDirectory);
+            }
+        }
+    }
+}

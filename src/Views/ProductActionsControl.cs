@@ -1,0 +1,71 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace Downloader.Ui;
+
+public sealed partial class ProductActionsControl : UserControl
+{
+    public ProductActionsControl()
+    {
+        InitializeComponent();
+    }
+
+    private ProductViewModel? GetProduct()
+    {
+        return DataContext as ProductViewModel;
+    }
+
+    private async void OnLeftButtonClick(object sender, RoutedEventArgs e)
+    {
+        if (GetProduct()?.Button2020L?.Content?.ToUpper() == StringResources.aba(1288282895))
+        {
+            new LicenseWindow(GetProduct()!.ProductId, true).ShowDialog();
+        }
+        else if (GetProduct()?.Button2020L?.Content?.ToUpper() == StringResources.aba(1288283093))
+        {
+            new ProductDetailsWindow(GetProduct()!.ProductId, true).ShowDialog();
+        }
+        else if (GetProduct()?.Button2020L?.Content?.ToUpper() == StringResources.aba(1288282931))
+        {
+            ConfirmAction(true);
+        }
+    }
+
+    private void OnRightButtonClick(object sender, RoutedEventArgs e)
+    {
+        if (GetProduct()?.Button2020R?.Content?.ToUpper() == StringResources.aba(1288282931))
+        {
+            ConfirmAction(true);
+        }
+    }
+
+    private void OnSecondaryLeftClick(object sender, RoutedEventArgs e)
+    {
+    }
+
+    private void OnSecondaryRightClick(object sender, RoutedEventArgs e)
+    {
+    }
+
+    private async void ConfirmAction(bool isConfirmed)
+    {
+        string message = StringResources.aba(1288283757) + GetProduct()!.ProductName + StringResources.aba(1288283651)
+            + (isConfirmed ? StringResources.aba(1288275503) : StringResources.aba(1288275512))
+            + StringResources.aba(1288283696);
+
+        if (MessageBox.Show(message, StringResources.aba(1288283688), MessageBoxButton.YesNo, MessageBoxImage.Warning) != MessageBoxResult.Yes)
+        {
+            return;
+        }
+
+        if (await UpdateManager.fr(GetProduct()!.ProductId, isConfirmed))
+        {
+            NotificationService.sy().sy(StringResources.aba(1288283856), MessageSeverity.Success, null);
+        }
+        else
+        {
+            NotificationService.sy().sy(StringResources.aba(1288283883), MessageSeverity.Error, null);
+        }
+    }
+}

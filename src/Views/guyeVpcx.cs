@@ -1,0 +1,21 @@
+using System.Runtime.CompilerServices;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+
+namespace Downloader.Ui;
+
+public sealed partial class SupportControl : UserControl
+{
+    public SupportControl()
+    {
+        InitializeComponent();
+    }
+
+    private void OnUpdateClick(object sender, RoutedEventArgs e)
+    {
+        Logger.ti(StringResources.aba(1288289109), StringResources.aba(1288289038), 21);
+        UpdateManager.fs();
+        NotificationService.sy().sy(StringResources.aba(1288289251), MessageSeverity.Info, null);
+    }
+}

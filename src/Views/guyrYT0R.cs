@@ -1,0 +1,98 @@
+using System;
+using System.Net.Http;
+using System.Diagnostics;
+using System.Runtime.CompilerServices;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using Microsoft.Win32;
+
+namespace Downloader.Ui;
+
+public sealed partial class ProductDetailsWindow : Window
+{
+    private readonly ProductData _gameData;
+    private readonly bool _is2020;
+
+    public ProductDetailsWindow(int productId, bool is2020)
+    {
+        InitializeComponent();
+        _is2020 = is2020;
+        _gameData = ProductCatalog.mt(productId);
+        UpdateTexts();
+    }
+
+    private void UpdateTexts()
+    {
+        productNameText.Text = StringResources.aba(1288283233) + _gameData.ProductName;
+        string version = _is2020 ? _gameData.zs() : _gameData.zt();
+        statusText.Text = StringResources.aba(1288283155) + (version ?? StringResources.aba(1288275671));
+        detailsText.Text = StringResources.aba(1288284145) + _gameData.zx();
+    }
+
+    private void OnCloseClick(object sender, RoutedEventArgs e)
+    {
+        Close();
+    }
+
+    private void OnOpenLinkClick(object sender, RoutedEventArgs e)
+    {
+        string url = _is2020 ? _gameData.akq() : _gameData.zq();
+        if (string.IsNullOrEmpty(url))
+        {
+            NotificationService.sy().sy(StringResources.aba(1288283193), MessageSeverity.Error, null);
+            return;
+        }
+
+        Process.Start(new ProcessStartInfo(url) { UseShellExecute = true });
+    }
+
+    private async void OnImportClick(object sender, RoutedEventArgs e)
+    {
+        NotificationService.sy().sy(StringResources.aba(1288283464), MessageSeverity.Info, null);
+        Close();
+
+        var dialog = new OpenFileDialog
+        {
+            Filter = StringResources.aba(1288282182),
+            FilterIndex = 1,
+            Multiselect = false
+        };
+
+        if (!dialog.ShowDialog().GetValueOrDefault())
+        {
+            return;
+        }
+
+        string fileName = dialog.FileName;
+        Logger.ti(StringResources.aba(1288283501) + fileName, StringResources.aba(1288283401), 85);
+
+        if (await UpdateManager.fr(_gameData.zm(), fileName, _is2020))
+        {
+            Logger.ti(StringResources.aba(1288283541) + _gameData.ProductName + StringResources.aba(1288283993), StringResources.aba(1288283401), 92);
+            NotificationService.sy().sy(_gameData.ProductName + StringResources.aba(1288283581), MessageSeverity.Success, null);
+        }
+        else
+        {
+            Logger.tl(StringResources.aba(1288283541) + _gameData.ProductName + StringResources.aba(1288283931), StringResources.aba(1288283401), 97);
+            NotificationService.sy().sy(StringResources.aba(1288283230) + _gameData.ProductName + StringResources.aba(1288279758), MessageSeverity.Error, null);
+        }
+    }
+
+    private async void OnActionClick(object sender, RoutedEventArgs e)
+    {
+        NotificationService.sy().sy(StringResources.aba(1288283206), MessageSeverity.Info, null);
+        Close();
+
+        if (await UpdateManager.ft(_gameData.zm(), _is2020))
+        {
+            Logger.ti(StringResources.aba(1288283248) + _gameData.ProductName + StringResources.aba(1288283993), StringResources.aba(1288283401), 116);
+            NotificationService.sy().sy(_gameData.ProductName + StringResources.aba(1288283581), MessageSeverity.Success, null);
+        }
+        else
+        {
+            Logger.tl(StringResources.aba(1288283248) + _gameData.ProductName + StringResources.aba(1288283931), StringResources.aba(1288283401), 121);
+            NotificationService.sy().sy(StringResources.aba(1288283230) + _gameData.ProductName + StringResources.aba(1288279758), MessageSeverity.Error, null);
+        }
+    }
+}
