@@ -61,7 +61,7 @@ namespace Downloader.Ui
                 var p_nme = od.FileName;
                 Logger.ti(StringResources.aba(1288282132) + p_nme, StringResources.aba(1288282154), 113);
 
-                if (await UpdateManager.fr(_product.zm(), p_nme, _isAlternate))
+                if (await UpdateManager.InstallFromPackageAsync(_product.zm(), _isAlternate, p_nme))
                 {
                     Logger.ti(StringResources.aba(1288282295) + _product.ProductName + StringResources.aba(1288283993), StringResources.aba(1288282154), 120);
                     NotificationService.sy().sy(_product.ProductName + StringResources.aba(1288284024), MessageSeverity.Success);
@@ -78,7 +78,7 @@ namespace Downloader.Ui
         {
             NotificationService.sy().sy(StringResources.aba(1288283955), MessageSeverity.Info);
             Close();
-            if (await UpdateManager.fs(_product.zm(), _isAlternate))
+            if (await UpdateManager.InstallAsync(_product.zm(), _isAlternate))
             {
                 Logger.ti(StringResources.aba(1288284119) + _product.ProductName + StringResources.aba(1288283993), StringResources.aba(1288282154), 87);
                 NotificationService.sy().sy(_product.ProductName + StringResources.aba(1288284024), MessageSeverity.Success);

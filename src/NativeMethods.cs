@@ -14,4 +14,12 @@ public static class NativeMethods
     private static extern void GetMachineCode(StringBuilder buffer, int capacity);
     [DllImport("NativeEncryption.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "GetSimulatorAuthentication")]
     public static extern int GetSimulatorAuthentication(int code);
+
+    // The machine code
+    public static string zy()
+    {
+        StringBuilder buffer = new StringBuilder(64);
+        GetMachineCode(buffer, buffer.Capacity);
+        return buffer.ToString();
+    }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Text.Json;
 using System.Net.Http;
 using System.IO.Compression;
@@ -14,11 +15,70 @@ public static class UserSession
     private static Action? _onFlightSimulatorVersionSet;
     private static Action? _onPlatformSet;
 
-    private static readonly string MachineId = MachineIdentity.sd();
+    private static readonly string MachineId = NativeMethods.zy();
 
     public static string? Email
     {
         get => _email;
         set => _email = value;
+    }
+
+    private static string? _token;
+    private static string? _encodedPassword;
+    private static string? _machineCode;
+
+    private static string SessionFile => Path.Combine(MachineIdentity.DataFolder, "session.json");
+
+    // Raised when somebody signs in or out
+    public static event Action? SessionChanged;
+
+    public static string? Token => _token;
+
+    // Stores the signed-in session and saves it, with the password encoded
+    public static void aan(string token, string email, string password, string machineCode)
+    {
+        _token = token;
+        _email = email;
+        _encodedPassword = PasswordCodec.Encode(password);
+        _machineCode = machineCode;
+        Directory.CreateDirectory(MachineIdentity.DataFolder);
+        File.WriteAllText(SessionFile, JsonSerializer.Serialize(new SavedSession { Email = email, Password = _encodedPassword, MachineCode = machineCode }));
+        SessionChanged?.Invoke();
+    }
+
+    // Whether the saved session can sign in again on this machine
+    public static bool ala() => !string.IsNullOrEmpty(_email) && !string.IsNullOrEmpty(_encodedPassword) && _machineCode == MachineId;
+
+    public static string? aap() => _encodedPassword;
+
+    public static string GetPassword() => PasswordCodec.uj(_encodedPassword);
+
+    // Signs out and clears what was saved
+    public static void alb()
+    {
+        _token = null;
+        _email = null;
+        _encodedPassword = null;
+        _machineCode = null;
+        File.Delete(SessionFile);
+        SessionChanged?.Invoke();
+    }
+
+    public static void LoadLibrary()
+    {
+        if (File.Exists(SessionFile))
+        {
+            SavedSession saved = JsonSerializer.Deserialize<SavedSession>(File.ReadAllText(SessionFile));
+            _email = saved.Email;
+            _encodedPassword = saved.Password;
+            _machineCode = saved.MachineCode;
+        }
+    }
+
+    private sealed class SavedSession
+    {
+        public string? Email { get; set; }
+        public string? Password { get; set; }
+        public string? MachineCode { get; set; }
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.ComponentModel;
 
 public sealed partial class ProductViewModel : INotifyPropertyChanged
@@ -344,4 +345,86 @@ public sealed partial class ProductViewModel : INotifyPropertyChanged
     }
 
     public event PropertyChangedEventHandler PropertyChanged;
+
+    private void LoadProductData()
+    {
+        ProductData data = ProductCatalog.mt(this.ProductId);
+        if (data != null)
+        {
+            this.ProductName = data.ProductName;
+            this.DownloadUrl2020 = data.ako();
+            this.DownloadUrl2024 = data.zp();
+            this.InstalledVersion2020 = data.zs();
+            this.InstalledVersion2024 = data.zt();
+            this.ChangeLog = data.ChangeLog;
+            this.LogTitle = data.GetServerVersionInfoText();
+            this.InstalledPath2020 = data.zv();
+            this.InstalledPath2024 = data.zw();
+            this.AccessType = data.GetProductKind();
+            this.IsInstalling2020 = data.akr();
+            this.IsInstalling2024 = data.aks();
+            this.IsAvailable2020 = data.IsAvailable(true);
+            this.IsAvailable2024 = data.IsAvailable(false);
+            this.IsProductInstalled2020 = data.IsInstalled(true);
+            this.IsProductInstalled2024 = data.IsInstalled(false);
+            this.HasUpdate2020 = data.HasUpdate(true);
+            this.HasUpdate2024 = data.HasUpdate(false);
+            this.HasAccess = data.HasAccess();
+        }
+        this.UpdateButtons();
+    }
+
+    private void OnCatalogChanged()
+    {
+        this.LoadProductData();
+    }
+
+    private bool SetProperty<T>(ref T field, T value, string propertyName)
+    {
+        if (EqualityComparer<T>.Default.Equals(field, value))
+        {
+            return false;
+        }
+        field = value;
+        this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        return true;
+    }
+
+    private void UpdateButtons()
+    {
+        this.Button2020L = new ButtonModel { Content = this.GetLeftCaption(this.IsAvailable2020, this.IsProductInstalled2020, this.HasUpdate2020, this.IsInstalling2020) };
+        this.Button2020R = new ButtonModel { Content = this.IsProductInstalled2020 && !this.IsInstalling2020 ? StringResources.aba(1288282931) : string.Empty };
+        this.Button2024L = new ButtonModel { Content = this.GetLeftCaption(this.IsAvailable2024, this.IsProductInstalled2024, this.HasUpdate2024, this.IsInstalling2024) };
+        this.Button2024R = new ButtonModel { Content = this.IsProductInstalled2024 && !this.IsInstalling2024 ? StringResources.aba(1288282931) : string.Empty };
+        foreach (string button in new[] { "Button2020L", "Button2020R", "Button2024L", "Button2024R" })
+        {
+            this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(button));
+        }
+    }
+
+    private string GetLeftCaption(bool isAvailable, bool isInstalled, bool hasUpdate, bool isInstalling)
+    {
+        if (isInstalling)
+        {
+            return "INSTALLING";
+        }
+        if (!isAvailable)
+        {
+            return "UNAVAILABLE";
+        }
+        if (!this.HasAccess)
+        {
+            return "NOT PURCHASED";
+        }
+        if (!isInstalled)
+        {
+            return StringResources.aba(1288282895);
+        }
+        return hasUpdate ? StringResources.aba(1288283093) : "INSTALLED";
+    }
+}
+
+public sealed class ButtonModel
+{
+    public string Content { get; set; }
 }

@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.Text.Json;
 using System.Threading.Tasks;
 
 public static partial class AccountStartupChecker
@@ -7,7 +9,7 @@ public static partial class AccountStartupChecker
     private static string backendStatus;
     private static bool isCompatible = false;
     private static string lastMessage = string.Empty;
-    private static readonly string machineId = MachineIdentity.GetMachineId();
+    private static readonly string machineId = NativeMethods.zy();
     private static readonly string configFileName = "WingmanHome.json";
 
     public static async Task LoadBackendConfig()
@@ -32,5 +34,52 @@ public static partial class AccountStartupChecker
         SetBackendVersion(string.Empty);
         SetBackendStatus(string.Empty);
         SetCompatible(false);
+    }
+
+    private static string ConfigFile => Path.Combine(MachineIdentity.DataFolder, configFileName);
+
+    // Loads the backend config that the last check saved
+    public static void LoadLibrary()
+    {
+        if (File.Exists(ConfigFile))
+        {
+            using JsonDocument config = JsonDocument.Parse(File.ReadAllText(ConfigFile));
+            backendVersion = config.RootElement.GetProperty("version").GetString();
+            backendStatus = config.RootElement.GetProperty("status").GetString();
+            isCompatible = config.RootElement.GetProperty("compatible").GetBoolean();
+        }
+    }
+
+    public static void SetBackendVersion(string version)
+    {
+        backendVersion = version;
+    }
+
+    public static string GetBackendVersion()
+    {
+        return backendVersion;
+    }
+
+    public static void SetBackendStatus(string status)
+    {
+        backendStatus = status;
+    }
+
+    // Sets the result of the check and saves the config
+    public static void SetCompatible(bool compatible)
+    {
+        isCompatible = compatible;
+        Directory.CreateDirectory(MachineIdentity.DataFolder);
+        File.WriteAllText(ConfigFile, JsonSerializer.Serialize(new { version = backendVersion, status = backendStatus, compatible }));
+    }
+
+    public static bool IsCompatible()
+    {
+        return isCompatible;
+    }
+
+    public static bool IsScanning()
+    {
+        return string.Equals(backendStatus, "SCANNING", StringComparison.OrdinalIgnoreCase);
     }
 }

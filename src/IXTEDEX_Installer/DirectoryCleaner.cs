@@ -28,4 +28,10 @@ public static class DirectoryCleaner
 			Logger.Error(ex.Message, "DeleteDirectoryReqursive", 101);
 		}
 	}
+
+	// Whether the installed folder is there to delete
+	public static bool aaa(string directoryPath)
+	{
+		return !string.IsNullOrEmpty(directoryPath) && Directory.Exists(directoryPath);
+	}
 }

@@ -18,4 +18,28 @@ public sealed class StatusMessage
             this.message = value;
         }
     }
+
+    public MessageSeverity Severity
+    {
+        get
+        {
+            return this.severity;
+        }
+        set
+        {
+            this.severity = value;
+        }
+    }
+
+    public TimeSpan Duration
+    {
+        get
+        {
+            return this.duration;
+        }
+        set
+        {
+            this.duration = value;
+        }
+    }
 }

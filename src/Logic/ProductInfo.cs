@@ -31,6 +31,7 @@ public static partial class ProductCatalog
                 existing.SetInstallerFileName(item.InstallerFileName);
                 existing.SetDisplayName(item.DisplayName);
                 existing.SetDescription(item.Description);
+                existing.SetWebsite(item.Website);
                 existing.SetInstallPath(item.InstallPath);
                 existing.SetExecutableName(item.ExecutableName);
                 existing.SetIconUrl(item.IconUrl);
@@ -77,6 +78,8 @@ public static partial class ProductCatalog
                 newProduct.SetIsRequired(item.IsRequired);
                 newProduct.SetInstallerFileName(item.InstallerFileName);
                 newProduct.SetInstallPath(item.InstallPath);
+                newProduct.SetDescription(item.Description);
+                newProduct.SetWebsite(item.Website);
 
                 newProduct.SetIsBeingDownloaded(false);
                 newProduct.SetIsInstalling(false);

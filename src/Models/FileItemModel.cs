@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Text.Json.Serialization;
 
 public sealed class DownloadInfo
 {
@@ -29,4 +31,35 @@ public sealed class ReleaseEntry
     public string? MinimumVersion { get; set; }
     public string? Notes { get; set; }
     public string? ThumbnailUrl { get; set; }
+    public ReleaseVersion? Version { get; set; }
+    public string? Status { get; set; }
+}
+
+public sealed class ReleaseVersion
+{
+    public int Major { get; set; }
+    public int Minor { get; set; }
+    public int Patch { get; set; }
+}
+
+public sealed class ChangeLogEntry
+{
+    public string? ChangeLog { get; set; }
+    public DateTime ReleaseDate { get; set; }
+    public int MajorVersion { get; set; }
+    public int MinorVersion { get; set; }
+    public int PatchVersion { get; set; }
+}
+
+public sealed class Record
+{
+    public string? version { get; set; }
+    public bool allow_partial_update { get; set; }
+    public List<DownloadInfo> content { get; set; } = new List<DownloadInfo>();
+}
+
+public sealed class LoginResult
+{
+    [JsonPropertyName("token")]
+    public string? aiz { get; set; }
 }

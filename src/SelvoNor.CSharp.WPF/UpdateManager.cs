@@ -3,10 +3,12 @@ using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
 using Downloader.Ui;
+using Microsoft.Win32;
 
 public static partial class UpdateManager
 {
@@ -126,7 +128,7 @@ public static partial class UpdateManager
                 return null;
             }
         }
-        text = Path.Combine(text, "..");
+        text = Path.Combine(text, logger.ajv().GetInstallPath());
         logger.sn("JalteLix root found: " + text);
         return text;
     }
@@ -253,7 +255,7 @@ public static partial class UpdateManager
         try
         {
             logger.sn($"Calculating total download size for {FileCount} files");
-            DownloadProgress.Instance.UpdateDownloadStatus(StringResources.aba(1288280491), totalDownloadSize, 0L, string.Empty);
+            DownloadProgress.Instance.UpdateDownloadStatus(StringResources.aba(1288280491), 0L, totalDownloadSize, string.Empty);
             foreach (DownloadInfo fileToDownload in files)
             {
                 cancellationSource.Token.ThrowIfCancellationRequested();
@@ -265,7 +267,7 @@ public static partial class UpdateManager
                 Directory.CreateDirectory(Path.GetDirectoryName(downloadFolderPath));
                 await RemoteApi.oh(downloadUrl, downloadFolderPath, (long current, long total, string speed) =>
                 {
-                    DownloadProgress.Instance.UpdateDownloadStatus($"{FileName} ({FilesDone}/{FileCount})", BytesDone + total, BytesDone + current, speed);
+                    DownloadProgress.Instance.UpdateDownloadStatus($"{FileName} ({FilesDone}/{FileCount})", BytesDone + current, BytesDone + total, speed);
                 }, cancellationSource.Token);
                 BytesDone += fileToDownload.FileSize;
             }
@@ -523,5 +525,71 @@ public static partial class UpdateManager
                 await DeleteDirectoryAsync(tempDirectory);
             }
         }
+    }
+
+    // Runs the installer's update check
+    public static Task fs()
+    {
+        return UpdateChecker.CheckForUpdatesAsync();
+    }
+
+    // The base URL of a package's loose files, for a partial update
+    public static string fr(string packageUrl)
+    {
+        return packageUrl.Substring(0, packageUrl.LastIndexOf('/') + 1) + "files/";
+    }
+
+    // Asks the user for the simulator's Community folder
+    public static string aji()
+    {
+        OpenFolderDialog dialog = new OpenFolderDialog { Title = "Select the simulator's Community folder" };
+        return dialog.ShowDialog() == true ? dialog.FolderName : null;
+    }
+
+    // Finds the Community folders of MSFS 2020 and 2024 in their own settings
+    public static void LoadLibrary()
+    {
+        primaryRoot = FindCommunityFolder("Microsoft.FlightSimulator_8wekyb3d8bbwe", "Microsoft Flight Simulator");
+        secondaryRoot = FindCommunityFolder("Microsoft.Limitless_8wekyb3d8bbwe", "Microsoft Flight Simulator 2024");
+        primaryRootCached = !string.IsNullOrEmpty(primaryRoot);
+        secondaryRootCached = !string.IsNullOrEmpty(secondaryRoot);
+    }
+
+    private static string FindCommunityFolder(string storePackage, string steamFolder)
+    {
+        string[] settingsFiles =
+        {
+            Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Packages", storePackage, "LocalCache", "UserCfg.opt"),
+            Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), steamFolder, "UserCfg.opt")
+        };
+        foreach (string settingsFile in settingsFiles.Where(File.Exists))
+        {
+            Match match = Regex.Match(File.ReadAllText(settingsFile), "InstalledPackagesPath\\s+\"([^\"]+)\"");
+            if (match.Success)
+            {
+                return Path.Combine(match.Groups[1].Value, "Community");
+            }
+        }
+        return string.Empty;
+    }
+
+    // Whether a local package is a zip that can be extracted
+    public static bool ajm(string packagePath)
+    {
+        try
+        {
+            using ZipArchive archive = ZipFile.OpenRead(packagePath);
+            return archive.Entries.Count > 0;
+        }
+        catch (Exception ex) when (ex is IOException || ex is InvalidDataException || ex is UnauthorizedAccessException)
+        {
+            return false;
+        }
+    }
+
+    // The version in the package's file name
+    public static string ajn(string packagePath)
+    {
+        return RegexPatterns.PackageVersion(Path.GetFileName(packagePath)) ?? StringResources.aba(1288275671);
     }
 }

@@ -42,10 +42,26 @@ public sealed partial class ProductActionsControl : UserControl
 
     private void OnSecondaryLeftClick(object sender, RoutedEventArgs e)
     {
+        if (GetProduct()?.Button2024L?.Content?.ToUpper() == StringResources.aba(1288282895))
+        {
+            new LicenseWindow(GetProduct()!.ProductId, false).ShowDialog();
+        }
+        else if (GetProduct()?.Button2024L?.Content?.ToUpper() == StringResources.aba(1288283093))
+        {
+            new ProductDetailsWindow(GetProduct()!.ProductId, false).ShowDialog();
+        }
+        else if (GetProduct()?.Button2024L?.Content?.ToUpper() == StringResources.aba(1288282931))
+        {
+            ConfirmAction(false);
+        }
     }
 
     private void OnSecondaryRightClick(object sender, RoutedEventArgs e)
     {
+        if (GetProduct()?.Button2024R?.Content?.ToUpper() == StringResources.aba(1288282931))
+        {
+            ConfirmAction(false);
+        }
     }
 
     private async void ConfirmAction(bool isConfirmed)
@@ -59,7 +75,7 @@ public sealed partial class ProductActionsControl : UserControl
             return;
         }
 
-        if (await UpdateManager.fr(GetProduct()!.ProductId, isConfirmed))
+        if (await UpdateManager.UninstallAsync(GetProduct()!.ProductId, isConfirmed))
         {
             NotificationService.sy().sy(StringResources.aba(1288283856), MessageSeverity.Success, null);
         }

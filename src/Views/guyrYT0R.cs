@@ -67,7 +67,7 @@ public sealed partial class ProductDetailsWindow : Window
         string fileName = dialog.FileName;
         Logger.ti(StringResources.aba(1288283501) + fileName, StringResources.aba(1288283401), 85);
 
-        if (await UpdateManager.fr(_gameData.zm(), fileName, _is2020))
+        if (await UpdateManager.InstallFromPackageAsync(_gameData.zm(), _is2020, fileName))
         {
             Logger.ti(StringResources.aba(1288283541) + _gameData.ProductName + StringResources.aba(1288283993), StringResources.aba(1288283401), 92);
             NotificationService.sy().sy(_gameData.ProductName + StringResources.aba(1288283581), MessageSeverity.Success, null);
@@ -84,7 +84,7 @@ public sealed partial class ProductDetailsWindow : Window
         NotificationService.sy().sy(StringResources.aba(1288283206), MessageSeverity.Info, null);
         Close();
 
-        if (await UpdateManager.ft(_gameData.zm(), _is2020))
+        if (await UpdateManager.UpdateAsync(_gameData.zm(), _is2020))
         {
             Logger.ti(StringResources.aba(1288283248) + _gameData.ProductName + StringResources.aba(1288283993), StringResources.aba(1288283401), 116);
             NotificationService.sy().sy(_gameData.ProductName + StringResources.aba(1288283581), MessageSeverity.Success, null);

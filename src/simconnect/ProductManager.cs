@@ -8,4 +8,5 @@ public sealed class InstalledProductInfo
     public string? InstalledVersion2024 { get; set; }
     public string? InstalledPath2020 { get; set; }
     public string? InstalledPath2024 { get; set; }
+    public ProductKind Kind { get; set; }
 }

@@ -24,6 +24,7 @@ public sealed partial class MainViewModel : System.ComponentModel.INotifyPropert
         CurrentView = _loginView;
 
         InitializeCheckedVersions();
+        UserSession.SessionChanged += InitializeCheckedVersions;
     }
     public object CurrentView
     {
@@ -52,5 +53,24 @@ public sealed partial class MainViewModel : System.ComponentModel.INotifyPropert
         {
             Logger.Reportln("Internal Error: " + ex.Message, "MainViewModel.InitializeCheckedVersions", 86);
         }
+    }
+
+    private void OnPropertyChanged(string propertyName)
+    {
+        PropertyChanged?.Invoke(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
+    }
+
+    // Shows the login view while nobody is signed in; once somebody is, the products and the account's periodic work
+    private void StartAccountRefresh()
+    {
+        if (string.IsNullOrEmpty(UserSession.Token))
+        {
+            CurrentView = _loginView;
+            return;
+        }
+        CurrentView = _mainView;
+        UpdateChecker.StartTimer();
+        _ = UpdateChecker.CustomerAppCheckIn();
+        _ = AccountStartupChecker.LoadBackendConfig();
     }
 }

@@ -1,8 +1,10 @@
 using System;
 using System.ComponentModel;
+using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Interop;
+using System.Windows.Media;
 using System.Runtime.CompilerServices;
 using System.Windows.Media.Animation;
 
@@ -68,6 +70,22 @@ public sealed partial class MainWindow : Window
 		};
 		DoubleAnimation fadeIn = doubleAnimation;
 		ContentHost.BeginAnimation(UIElement.OpacityProperty, fadeIn);
+	}
+
+	// Shows the message on the UI thread for its duration
+	private void OnStatusMessage(StatusMessage status)
+	{
+		base.Dispatcher.InvokeAsync(async delegate
+		{
+			StatusText.Text = status.Message;
+			StatusText.Foreground = status.Severity == MessageSeverity.Error ? Brushes.IndianRed : (status.Severity == MessageSeverity.Success ? Brushes.SeaGreen : Brushes.SteelBlue);
+			StatusText.Visibility = Visibility.Visible;
+			await Task.Delay(status.Duration);
+			if (StatusText.Text == status.Message)
+			{
+				StatusText.Visibility = Visibility.Collapsed;
+			}
+		});
 	}
 
 	private readonly global::MainViewModel viewModel;

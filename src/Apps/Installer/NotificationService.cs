@@ -1,0 +1,28 @@
+using System;
+using Downloader.Ui;
+
+public sealed class NotificationService
+{
+    private static readonly NotificationService instance = new NotificationService();
+    private Action<StatusMessage>? subscribers;
+
+    public static NotificationService sy()
+    {
+        return instance;
+    }
+
+    public void sy(Action<StatusMessage> subscriber)
+    {
+        subscribers += subscriber;
+    }
+
+    public void sy(string message, MessageSeverity severity, TimeSpan? duration = null)
+    {
+        StatusMessage status = new StatusMessage { Message = message, Severity = severity };
+        if (duration.HasValue)
+        {
+            status.Duration = duration.Value;
+        }
+        subscribers?.Invoke(status);
+    }
+}

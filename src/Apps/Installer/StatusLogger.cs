@@ -1,0 +1,62 @@
+using System;
+
+// Logs one install, import, update or uninstall of a product in one simulator
+public sealed class StatusLogger
+{
+    private readonly int productId;
+    private readonly bool is2020;
+    private readonly string operation;
+
+    public StatusLogger(int productId, bool is2020, string operation)
+    {
+        this.productId = productId;
+        this.is2020 = is2020;
+        this.operation = operation;
+    }
+
+    private string Prefix => $"{operation} of product {productId} for MSFS {(is2020 ? 2020 : 2024)}";
+
+    public bool ajt()
+    {
+        return is2020;
+    }
+
+    public ProductData ajv()
+    {
+        return ProductCatalog.mt(productId);
+    }
+
+    public void sn(string message)
+    {
+        Logger.ti(Prefix + ": " + message, operation, 0);
+    }
+
+    public void so(string message)
+    {
+        Logger.tk(Prefix + ": " + message, operation, 0);
+    }
+
+    public void sm(string message, Exception? exception)
+    {
+        Logger.tl(Prefix + ": " + message + (exception == null ? string.Empty : Environment.NewLine + exception), operation, 0);
+    }
+
+    // Starts the operation, with what it starts from (null for nothing)
+    public void sm(string? source)
+    {
+        sn(source == null ? "started" : "started. " + source);
+    }
+
+    // Marks that product's operation in that simulator as running or done
+    public void sm(bool running)
+    {
+        ajv()?.SetInstallRunning(is2020, running);
+        ProductCatalog.NotifyCatalogChanged();
+    }
+
+    public void ajw()
+    {
+        sn("completed successfully");
+        ProductCatalog.NotifyCatalogChanged();
+    }
+}
