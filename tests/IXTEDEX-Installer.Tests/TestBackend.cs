@@ -18,3 +18,28 @@ public static class TestBackend
         Environment.SetEnvironmentVariable("IXTEDEX_BACKEND_URL", Server.BaseAddress);
     }
 }
+
+public static class TestSteps
+{
+    public static async Task SignInAsync(string email, string password)
+    {
+        LoginResult result = await RemoteApi.oh(email, password, NativeMethods.zy());
+        UserSession.aan(result.aiz, email, password, NativeMethods.zy());
+    }
+
+    public static List<StatusMessage> CaptureNotifications()
+    {
+        var messages = new List<StatusMessage>();
+        NotificationService.sy().sy(message => { lock (messages) messages.Add(message); });
+        return messages;
+    }
+
+    public static async Task WaitFor(Func<bool> condition)
+    {
+        for (int i = 0; i < 100 && !condition(); i++)
+        {
+            await Task.Delay(100);
+        }
+        Assert.True(condition());
+    }
+}
