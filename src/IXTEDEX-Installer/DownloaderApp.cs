@@ -14,6 +14,9 @@ public static class UserSession
     private static string _discordClientId;
     private static Action? _onFlightSimulatorVersionSet;
     private static Action? _onPlatformSet;
+    private static string? _token;
+    private static string? _encodedPassword;
+    private static string? _machineCode;
 
     private static readonly string MachineId = NativeMethods.zy();
 
@@ -22,10 +25,6 @@ public static class UserSession
         get => _email;
         set => _email = value;
     }
-
-    private static string? _token;
-    private static string? _encodedPassword;
-    private static string? _machineCode;
 
     private static string SessionFile => Path.Combine(MachineIdentity.DataFolder, "session.json");
 
