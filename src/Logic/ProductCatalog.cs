@@ -63,6 +63,7 @@ public static partial class ProductCatalog
             product.SetInstalled(false, record.InstalledVersion2024, record.InstalledPath2024);
         }
 
+        ProductInfoList.ForEach(p => p.SetProductKind(ProductKind.NONE));
         await LoadRecordsAsync();
     }
 

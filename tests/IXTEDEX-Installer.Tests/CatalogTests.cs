@@ -1,3 +1,4 @@
+using Downloader.Ui;
 using static TestSteps;
 
 public class CatalogTests
@@ -40,6 +41,11 @@ public class CatalogTests
 
         ProductCatalog.mt(2, "1.1.0", Path.Combine(Path.GetTempPath(), "c919x-2020"), true);
         Assert.Equal("UPDATE", page.Button2020L.Content);
+
+        new SupportViewModel().LogoutCommand.Execute(null);
+        await SignInAsync("pilot@example.com", "pilot-password");
+        await ProductCatalog.InitializeAsync();
+        Assert.Equal("NOT PURCHASED", page.Button2020L.Content);
     }
 
     [Fact]

@@ -19,6 +19,7 @@ public sealed partial class LoginView : UserControl
 	private async void OnLoaded(object sender, RoutedEventArgs e)
 	{
 		LoginViewModel loginViewModel = base.DataContext as LoginViewModel;
+		loginViewModel?.ClearPasswordAction = PasswordInput.Clear;
 		if (loginViewModel == null || !UserSession.ala())
 		{
 			return;
