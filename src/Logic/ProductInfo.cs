@@ -77,9 +77,12 @@ public static partial class ProductCatalog
                 newProduct.SetIsPublic(item.IsPublic);
                 newProduct.SetIsRequired(item.IsRequired);
                 newProduct.SetInstallerFileName(item.InstallerFileName);
+                newProduct.SetDisplayName(item.DisplayName);
                 newProduct.SetInstallPath(item.InstallPath);
                 newProduct.SetDescription(item.Description);
                 newProduct.SetWebsite(item.Website);
+                newProduct.SetExecutableName(item.ExecutableName);
+                newProduct.SetIconUrl(item.IconUrl);
 
                 newProduct.SetIsBeingDownloaded(false);
                 newProduct.SetIsInstalling(false);

@@ -23,6 +23,8 @@ public sealed partial class SimConnectManager
     private SimConnect simConnect;
     private Timer reconnectTimer;
     private nint windowHandle = new nint(0);
+    // The retry timer's thread and the window's thread share the connection
+    private readonly object connectionLock = new object();
 
     private async void Reconnect()
     {
@@ -31,13 +33,16 @@ public sealed partial class SimConnectManager
 
     private async Task EnsureConnectedAsync()
     {
-        if (simConnect == null)
+        lock (connectionLock)
         {
-            Connect();
-        }
-        if (simConnect != null && IsSimulatorRunning())
-        {
-            RequestData();
+            if (simConnect == null)
+            {
+                Connect();
+            }
+            if (simConnect != null && IsSimulatorRunning())
+            {
+                RequestData();
+            }
         }
     }
 
@@ -70,7 +75,10 @@ public sealed partial class SimConnectManager
     // Receives what the simulator sent
     public void vr()
     {
-        simConnect?.ReceiveMessage();
+        lock (connectionLock)
+        {
+            simConnect?.ReceiveMessage();
+        }
     }
 
     private void Connect()
