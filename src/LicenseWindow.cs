@@ -59,16 +59,16 @@ namespace Downloader.Ui
             if (od.ShowDialog() == true)
             {
                 var p_nme = od.FileName;
-                Logger.ti(StringResources.aba(1288282132) + p_nme, StringResources.aba(1288282154), 113);
+                Logger.Info(StringResources.aba(1288282132) + p_nme, StringResources.aba(1288282154), 113);
 
                 if (await UpdateManager.InstallFromPackageAsync(_product.zm(), _isAlternate, p_nme))
                 {
-                    Logger.ti(StringResources.aba(1288282295) + _product.ProductName + StringResources.aba(1288283993), StringResources.aba(1288282154), 120);
+                    Logger.Info(StringResources.aba(1288282295) + _product.ProductName + StringResources.aba(1288283993), StringResources.aba(1288282154), 120);
                     NotificationService.sy().sy(_product.ProductName + StringResources.aba(1288284024), MessageSeverity.Success);
                 }
                 else
                 {
-                    Logger.tl(StringResources.aba(1288282295) + _product.ProductName + StringResources.aba(1288283931), StringResources.aba(1288282154), 125);
+                    Logger.Error(StringResources.aba(1288282295) + _product.ProductName + StringResources.aba(1288283931), StringResources.aba(1288282154), 125);
                     NotificationService.sy().sy(StringResources.aba(1288283914) + _product.ProductName + StringResources.aba(1288279758), MessageSeverity.Error);
                 }
             }
@@ -80,12 +80,12 @@ namespace Downloader.Ui
             Close();
             if (await UpdateManager.InstallAsync(_product.zm(), _isAlternate))
             {
-                Logger.ti(StringResources.aba(1288284119) + _product.ProductName + StringResources.aba(1288283993), StringResources.aba(1288282154), 87);
+                Logger.Info(StringResources.aba(1288284119) + _product.ProductName + StringResources.aba(1288283993), StringResources.aba(1288282154), 87);
                 NotificationService.sy().sy(_product.ProductName + StringResources.aba(1288284024), MessageSeverity.Success);
             }
             else
             {
-                Logger.tl(StringResources.aba(1288284119) + _product.ProductName + StringResources.aba(1288283931), StringResources.aba(1288282154), 92);
+                Logger.Error(StringResources.aba(1288284119) + _product.ProductName + StringResources.aba(1288283931), StringResources.aba(1288282154), 92);
                 NotificationService.sy().sy(StringResources.aba(1288283914) + _product.ProductName + StringResources.aba(1288279758), MessageSeverity.Error);
             }
         }

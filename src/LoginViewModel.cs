@@ -75,7 +75,7 @@ namespace Downloader.Ui
 
         private async Task NA_LoginAsync()
         {
-            Logger.tj(StringResources.aba(1288285989), StringResources.aba(1288286152), 86);
+            Logger.Debug(StringResources.aba(1288285989), StringResources.aba(1288286152), 86);
 
             if (string.IsNullOrEmpty(Email) || string.IsNullOrEmpty(Password))
             {

@@ -237,12 +237,12 @@ public static partial class UpdateManager
             if (System.IO.Directory.Exists(Directory))
             {
                 await Task.Run(() => System.IO.Directory.Delete(Directory, true));
-                Logger.tj("Successfully deleted temporary zip file " + Directory, StringResources.aba(1288275644), 723);
+                Logger.Debug("Successfully deleted temporary zip file " + Directory, StringResources.aba(1288275644), 723);
             }
         }
         catch (Exception ex)
         {
-            Logger.tk("Error deleting zip file: " + ex.Message, StringResources.aba(1288275644), 728);
+            Logger.Warning("Error deleting zip file: " + ex.Message, StringResources.aba(1288275644), 728);
         }
     }
 
@@ -351,18 +351,18 @@ public static partial class UpdateManager
             if (!string.IsNullOrEmpty(FilePath) && File.Exists(FilePath))
             {
                 await Task.Run(() => File.Delete(FilePath));
-                Logger.tj($"Successfully deleted folder {Path.GetFileName(FilePath)}", StringResources.aba(1288275644), 739);
+                Logger.Debug($"Successfully deleted folder {Path.GetFileName(FilePath)}", StringResources.aba(1288275644), 739);
             }
             string TargetDirectory = Path.GetDirectoryName(FilePath);
             if (Directory.Exists(TargetDirectory) && !Directory.EnumerateFileSystemEntries(TargetDirectory).Any())
             {
                 await Task.Run(() => Directory.Delete(TargetDirectory));
-                Logger.tj("Successfully deleted parent folder", StringResources.aba(1288275644), 746);
+                Logger.Debug("Successfully deleted parent folder", StringResources.aba(1288275644), 746);
             }
         }
         catch (Exception ex)
         {
-            Logger.tk("Error deleting folder: " + ex.Message, StringResources.aba(1288275644), 751);
+            Logger.Warning("Error deleting folder: " + ex.Message, StringResources.aba(1288275644), 751);
         }
     }
 
@@ -499,7 +499,7 @@ public static partial class UpdateManager
                 logger.sn("Updated local version to: " + manifest.version);
                 return true;
             }
-            Logger.tj(
+            Logger.Debug(
                 $"Number of files in this update: {trimmedList.Count}; Total packaging size: {trimmedList.Sum(f => f.FileSize) / 1024L / 1024L} MB",
                 StringResources.aba(1288275644), 400);
             await DownloadFilesAsync(logger, trimmedList, baseUrl, tempDirectory);

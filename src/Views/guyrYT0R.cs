@@ -65,16 +65,16 @@ public sealed partial class ProductDetailsWindow : Window
         }
 
         string fileName = dialog.FileName;
-        Logger.ti(StringResources.aba(1288283501) + fileName, StringResources.aba(1288283401), 85);
+        Logger.Info(StringResources.aba(1288283501) + fileName, StringResources.aba(1288283401), 85);
 
         if (await UpdateManager.InstallFromPackageAsync(_gameData.zm(), _is2020, fileName))
         {
-            Logger.ti(StringResources.aba(1288283541) + _gameData.ProductName + StringResources.aba(1288283993), StringResources.aba(1288283401), 92);
+            Logger.Info(StringResources.aba(1288283541) + _gameData.ProductName + StringResources.aba(1288283993), StringResources.aba(1288283401), 92);
             NotificationService.sy().sy(_gameData.ProductName + StringResources.aba(1288283581), MessageSeverity.Success, null);
         }
         else
         {
-            Logger.tl(StringResources.aba(1288283541) + _gameData.ProductName + StringResources.aba(1288283931), StringResources.aba(1288283401), 97);
+            Logger.Error(StringResources.aba(1288283541) + _gameData.ProductName + StringResources.aba(1288283931), StringResources.aba(1288283401), 97);
             NotificationService.sy().sy(StringResources.aba(1288283230) + _gameData.ProductName + StringResources.aba(1288279758), MessageSeverity.Error, null);
         }
     }
@@ -86,12 +86,12 @@ public sealed partial class ProductDetailsWindow : Window
 
         if (await UpdateManager.UpdateAsync(_gameData.zm(), _is2020))
         {
-            Logger.ti(StringResources.aba(1288283248) + _gameData.ProductName + StringResources.aba(1288283993), StringResources.aba(1288283401), 116);
+            Logger.Info(StringResources.aba(1288283248) + _gameData.ProductName + StringResources.aba(1288283993), StringResources.aba(1288283401), 116);
             NotificationService.sy().sy(_gameData.ProductName + StringResources.aba(1288283581), MessageSeverity.Success, null);
         }
         else
         {
-            Logger.tl(StringResources.aba(1288283248) + _gameData.ProductName + StringResources.aba(1288283931), StringResources.aba(1288283401), 121);
+            Logger.Error(StringResources.aba(1288283248) + _gameData.ProductName + StringResources.aba(1288283931), StringResources.aba(1288283401), 121);
             NotificationService.sy().sy(StringResources.aba(1288283230) + _gameData.ProductName + StringResources.aba(1288279758), MessageSeverity.Error, null);
         }
     }

@@ -11,7 +11,7 @@ public sealed partial class MainViewModel : System.ComponentModel.INotifyPropert
     public MainViewModel()
     {
         // Load the shared services before creating the views
-        Logger.LoadLibrary();
+        Logger.Open();
         UpdateManager.LoadLibrary();
         UserSession.LoadLibrary();
         AccountStartupChecker.LoadLibrary();
@@ -51,7 +51,7 @@ public sealed partial class MainViewModel : System.ComponentModel.INotifyPropert
         }
         catch (Exception ex)
         {
-            Logger.Reportln("Internal Error: " + ex.Message, "MainViewModel.InitializeCheckedVersions", 86);
+            Logger.Error("Internal Error: " + ex.Message, "MainViewModel.InitializeCheckedVersions", 86);
         }
     }
 

@@ -8,7 +8,7 @@ public static class Logger
     private static StreamWriter writer;
 
     // Opens the log file
-    public static void ti()
+    public static void Open()
     {
         lock (sync)
         {
@@ -20,29 +20,19 @@ public static class Logger
         }
     }
 
-    public static void ti(string message, string member, int line) => Write(LogLevel.Info, message, member, line);
+    public static void Info(string message, [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => Write(LogLevel.Info, message, member, line);
 
-    public static void tj(string message, string member, int line) => Write(LogLevel.Debug, message, member, line);
+    public static void Debug(string message, [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => Write(LogLevel.Debug, message, member, line);
 
-    public static void tk(string message, string member, int line) => Write(LogLevel.Warning, message, member, line);
+    public static void Warning(string message, [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => Write(LogLevel.Warning, message, member, line);
 
-    public static void tl(string message, string member, int line) => Write(LogLevel.Error, message, member, line);
+    public static void Error(string message, [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => Write(LogLevel.Error, message, member, line);
 
-    public static void LoadLibrary() => ti();
-
-    public static void Debug(string message, [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => tj(message, member, line);
-
-    public static void Info(string message, [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => ti(message, member, line);
-
-    public static void Log(string message, [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => ti(message, member, line);
-
-    public static void Error(string message, [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => tl(message, member, line);
-
-    public static void Reportln(string message, [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => tl(message, member, line);
+    public static void Log(string message, [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => Info(message, member, line);
 
     private static void Write(LogLevel level, string message, string member, int line)
     {
-        ti();
+        Open();
         lock (sync)
         {
             writer.WriteLine($"{DateTime.Now:yyyy-MM-dd HH:mm:ss.fff} [{level}] {member}:{line} {message}");

@@ -28,17 +28,17 @@ public sealed class StatusLogger
 
     public void sn(string message)
     {
-        Logger.ti(Prefix + ": " + message, operation, 0);
+        Logger.Info(Prefix + ": " + message, operation, 0);
     }
 
     public void so(string message)
     {
-        Logger.tk(Prefix + ": " + message, operation, 0);
+        Logger.Warning(Prefix + ": " + message, operation, 0);
     }
 
     public void sm(string message, Exception? exception)
     {
-        Logger.tl(Prefix + ": " + message + (exception == null ? string.Empty : Environment.NewLine + exception), operation, 0);
+        Logger.Error(Prefix + ": " + message + (exception == null ? string.Empty : Environment.NewLine + exception), operation, 0);
     }
 
     // Starts the operation, with what it starts from (null for nothing)

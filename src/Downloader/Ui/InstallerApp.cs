@@ -14,8 +14,8 @@ public sealed partial class InstallerApp : Application
 	protected override void OnStartup(StartupEventArgs e)
 	{
 		base.OnStartup(e);
-		Logger.ti();
-		Logger.ti(StringResources.aba(1288276568), StringResources.aba(1288276607), 32);
+		Logger.Open();
+		Logger.Info(StringResources.aba(1288276568), StringResources.aba(1288276607), 32);
 		base.DispatcherUnhandledException += OnDispatcherUnhandledException;
 		AppDomain.CurrentDomain.UnhandledException += OnDomainUnhandledException;
 		try
@@ -24,14 +24,14 @@ public sealed partial class InstallerApp : Application
 		}
 		catch (Exception ex)
 		{
-			Logger.tl(StringResources.aba(1288276513) + ex.ToString(), StringResources.aba(1288276607), 47);
+			Logger.Error(StringResources.aba(1288276513) + ex.ToString(), StringResources.aba(1288276607), 47);
 			MessageBox.Show(StringResources.aba(1288276679) + ex.Message);
 		}
 	}
 
 	private void OnDispatcherUnhandledException(object sender, DispatcherUnhandledExceptionEventArgs e)
 	{
-		Logger.tl(StringResources.aba(1288276636) + e.Exception?.ToString(), StringResources.aba(1288276607), 54);
+		Logger.Error(StringResources.aba(1288276636) + e.Exception?.ToString(), StringResources.aba(1288276607), 54);
 		MessageBox.Show(StringResources.aba(1288276608) + e.Exception.Message, StringResources.aba(1288276647), MessageBoxButton.OK, MessageBoxImage.Hand);
 		e.Handled = true;
 	}
@@ -39,7 +39,7 @@ public sealed partial class InstallerApp : Application
 	private void OnDomainUnhandledException(object sender, UnhandledExceptionEventArgs e)
 	{
 		Exception ex = e.ExceptionObject as Exception;
-		Logger.tl(StringResources.aba(1288276314) + ex, StringResources.aba(1288276607), 62);
+		Logger.Error(StringResources.aba(1288276314) + ex, StringResources.aba(1288276607), 62);
 		MessageBox.Show(StringResources.aba(1288276346) + ex?.Message, StringResources.aba(1288276647), MessageBoxButton.OK, MessageBoxImage.Hand);
 	}
 

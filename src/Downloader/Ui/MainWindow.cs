@@ -40,13 +40,13 @@ public sealed partial class MainWindow : Window
 		{
 			if (msg == SimConnectManager.vj().akc())
 			{
-				Logger.tj(StringResources.aba(1288282867), StringResources.aba(1288282769), 65);
+				Logger.Debug(StringResources.aba(1288282867), StringResources.aba(1288282769), 65);
 				SimConnectManager.vj().vr();
 			}
 		}
 		catch (Exception)
 		{
-			Logger.tl(StringResources.aba(1288282468), StringResources.aba(1288282769), 71);
+			Logger.Error(StringResources.aba(1288282468), StringResources.aba(1288282769), 71);
 		}
 		return IntPtr.Zero;
 	}
