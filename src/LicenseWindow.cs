@@ -26,7 +26,7 @@ namespace Downloader.Ui
 
         private void NA_UpdateUI()
         {
-            ProductNameText.Text = StringResources.aba(1288284158) + _product.ProductName;
+            ProductNameText.Text = StringResources.Get(1288284158) + _product.ProductName;
             if (_isAlternate)
             {
                 if (_product.akr()) CheckButton.IsEnabled = false;
@@ -35,7 +35,7 @@ namespace Downloader.Ui
             {
                 if (_product.aks()) CheckButton.IsEnabled = false;
             }
-            LicenseInfoText.Text = StringResources.aba(1288284145) + _product.zx();
+            LicenseInfoText.Text = StringResources.Get(1288284145) + _product.zx();
         }
 
         private void NA_Close_Click(object sender, RoutedEventArgs e)
@@ -46,47 +46,47 @@ namespace Downloader.Ui
         private void NA_Share_Click(object sender, RoutedEventArgs e)
         {
             string link = _isAlternate ? _product.akq() : _product.zq();
-            if (string.IsNullOrEmpty(link)) { NotificationService.sy().sy(StringResources.aba(1288284055), MessageSeverity.Error); return; }
+            if (string.IsNullOrEmpty(link)) { NotificationService.sy().sy(StringResources.Get(1288284055), MessageSeverity.Error); return; }
             Process.Start(new ProcessStartInfo(link) { UseShellExecute = true });
         }
 
         private async void NA_Local_Click(object sender, RoutedEventArgs e)
         {
-            NotificationService.sy().sy(StringResources.aba(1288282539), MessageSeverity.Info);
+            NotificationService.sy().sy(StringResources.Get(1288282539), MessageSeverity.Info);
             Close();
-            var od = new Microsoft.Win32.OpenFileDialog { Filter = StringResources.aba(1288282182), FilterIndex = 1, Multiselect = false };
+            var od = new Microsoft.Win32.OpenFileDialog { Filter = StringResources.Get(1288282182), FilterIndex = 1, Multiselect = false };
 
             if (od.ShowDialog() == true)
             {
                 var p_nme = od.FileName;
-                Logger.Info(StringResources.aba(1288282132) + p_nme, StringResources.aba(1288282154), 113);
+                Logger.Info(StringResources.Get(1288282132) + p_nme, StringResources.Get(1288282154), 113);
 
                 if (await UpdateManager.InstallFromPackageAsync(_product.zm(), _isAlternate, p_nme))
                 {
-                    Logger.Info(StringResources.aba(1288282295) + _product.ProductName + StringResources.aba(1288283993), StringResources.aba(1288282154), 120);
-                    NotificationService.sy().sy(_product.ProductName + StringResources.aba(1288284024), MessageSeverity.Success);
+                    Logger.Info(StringResources.Get(1288282295) + _product.ProductName + StringResources.Get(1288283993), StringResources.Get(1288282154), 120);
+                    NotificationService.sy().sy(_product.ProductName + StringResources.Get(1288284024), MessageSeverity.Success);
                 }
                 else
                 {
-                    Logger.Error(StringResources.aba(1288282295) + _product.ProductName + StringResources.aba(1288283931), StringResources.aba(1288282154), 125);
-                    NotificationService.sy().sy(StringResources.aba(1288283914) + _product.ProductName + StringResources.aba(1288279758), MessageSeverity.Error);
+                    Logger.Error(StringResources.Get(1288282295) + _product.ProductName + StringResources.Get(1288283931), StringResources.Get(1288282154), 125);
+                    NotificationService.sy().sy(StringResources.Get(1288283914) + _product.ProductName + StringResources.Get(1288279758), MessageSeverity.Error);
                 }
             }
         }
 
         private async void NA_Download_Update_Click(object sender, RoutedEventArgs e)
         {
-            NotificationService.sy().sy(StringResources.aba(1288283955), MessageSeverity.Info);
+            NotificationService.sy().sy(StringResources.Get(1288283955), MessageSeverity.Info);
             Close();
             if (await UpdateManager.InstallAsync(_product.zm(), _isAlternate))
             {
-                Logger.Info(StringResources.aba(1288284119) + _product.ProductName + StringResources.aba(1288283993), StringResources.aba(1288282154), 87);
-                NotificationService.sy().sy(_product.ProductName + StringResources.aba(1288284024), MessageSeverity.Success);
+                Logger.Info(StringResources.Get(1288284119) + _product.ProductName + StringResources.Get(1288283993), StringResources.Get(1288282154), 87);
+                NotificationService.sy().sy(_product.ProductName + StringResources.Get(1288284024), MessageSeverity.Success);
             }
             else
             {
-                Logger.Error(StringResources.aba(1288284119) + _product.ProductName + StringResources.aba(1288283931), StringResources.aba(1288282154), 92);
-                NotificationService.sy().sy(StringResources.aba(1288283914) + _product.ProductName + StringResources.aba(1288279758), MessageSeverity.Error);
+                Logger.Error(StringResources.Get(1288284119) + _product.ProductName + StringResources.Get(1288283931), StringResources.Get(1288282154), 92);
+                NotificationService.sy().sy(StringResources.Get(1288283914) + _product.ProductName + StringResources.Get(1288279758), MessageSeverity.Error);
             }
         }
     }

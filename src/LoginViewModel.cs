@@ -35,25 +35,25 @@ namespace Downloader.Ui
         public string Email
         {
             get => _email;
-            set { if (_email != value) { _email = value; RaisePropertyChanged(StringResources.aba(1288285896)); } }
+            set { if (_email != value) { _email = value; RaisePropertyChanged(StringResources.Get(1288285896)); } }
         }
 
         public string Password
         {
             get => _password;
-            set { _password = value; RaisePropertyChanged(StringResources.aba(1288285948)); }
+            set { _password = value; RaisePropertyChanged(StringResources.Get(1288285948)); }
         }
 
         public bool IsAgreementChecked
         {
             get => _agreementChecked;
-            set { _agreementChecked = value; RaisePropertyChanged(StringResources.aba(1288285935)); }
+            set { _agreementChecked = value; RaisePropertyChanged(StringResources.Get(1288285935)); }
         }
 
         public bool IsLoginButtonEnabled
         {
             get => _bEnabled;
-            set { _bEnabled = value; RaisePropertyChanged(StringResources.aba(1288285844)); }
+            set { _bEnabled = value; RaisePropertyChanged(StringResources.Get(1288285844)); }
         }
 
         public ICommand LoginCommand => _loginCommand;
@@ -75,16 +75,16 @@ namespace Downloader.Ui
 
         private async Task NA_LoginAsync()
         {
-            Logger.Debug(StringResources.aba(1288285989), StringResources.aba(1288286152), 86);
+            Logger.Debug(StringResources.Get(1288285989), StringResources.Get(1288286152), 86);
 
             if (string.IsNullOrEmpty(Email) || string.IsNullOrEmpty(Password))
             {
-                NotificationService.sy().sy(StringResources.aba(1288285787), MessageSeverity.Info);
+                NotificationService.sy().sy(StringResources.Get(1288285787), MessageSeverity.Info);
                 return;
             }
             if (!IsAgreementChecked)
             {
-                NotificationService.sy().sy(StringResources.aba(1288285806), MessageSeverity.Info);
+                NotificationService.sy().sy(StringResources.Get(1288285806), MessageSeverity.Info);
                 return;
             }
 
@@ -96,14 +96,14 @@ namespace Downloader.Ui
 
                 if (loginResult != null)
                 {
-                    NotificationService.sy().sy(StringResources.aba(1288285697), MessageSeverity.Success);
+                    NotificationService.sy().sy(StringResources.Get(1288285697), MessageSeverity.Success);
                     await Task.Delay(1000);
 
                     UserSession.aan(loginResult.aiz, Email, Password, mcode);
                 }
                 else
                 {
-                    NotificationService.sy().sy(StringResources.aba(1288285736), MessageSeverity.Error);
+                    NotificationService.sy().sy(StringResources.Get(1288285736), MessageSeverity.Error);
                     ResetForm();
                 }
             }

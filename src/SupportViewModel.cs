@@ -28,7 +28,7 @@ namespace Downloader.Ui
 
         private void NA_OnFeedback(object e)
         {
-            var p = new ProcessStartInfo(StringResources.aba(1288283056)) { UseShellExecute = true };
+            var p = new ProcessStartInfo(StringResources.Get(1288283056)) { UseShellExecute = true };
             Process.Start(p);
         }
 

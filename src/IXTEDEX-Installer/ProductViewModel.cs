@@ -393,9 +393,9 @@ public sealed partial class ProductViewModel : INotifyPropertyChanged
     private void UpdateButtons()
     {
         this.Button2020L = new ButtonModel { Content = this.GetLeftCaption(this.IsAvailable2020, this.IsProductInstalled2020, this.HasUpdate2020, this.IsInstalling2020) };
-        this.Button2020R = new ButtonModel { Content = this.IsProductInstalled2020 && !this.IsInstalling2020 ? StringResources.aba(1288282931) : string.Empty };
+        this.Button2020R = new ButtonModel { Content = this.IsProductInstalled2020 && !this.IsInstalling2020 ? StringResources.Get(1288282931) : string.Empty };
         this.Button2024L = new ButtonModel { Content = this.GetLeftCaption(this.IsAvailable2024, this.IsProductInstalled2024, this.HasUpdate2024, this.IsInstalling2024) };
-        this.Button2024R = new ButtonModel { Content = this.IsProductInstalled2024 && !this.IsInstalling2024 ? StringResources.aba(1288282931) : string.Empty };
+        this.Button2024R = new ButtonModel { Content = this.IsProductInstalled2024 && !this.IsInstalling2024 ? StringResources.Get(1288282931) : string.Empty };
         foreach (string button in new[] { "Button2020L", "Button2020R", "Button2024L", "Button2024R" })
         {
             this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(button));
@@ -418,9 +418,9 @@ public sealed partial class ProductViewModel : INotifyPropertyChanged
         }
         if (!isInstalled)
         {
-            return StringResources.aba(1288282895);
+            return StringResources.Get(1288282895);
         }
-        return hasUpdate ? StringResources.aba(1288283093) : "INSTALLED";
+        return hasUpdate ? StringResources.Get(1288283093) : "INSTALLED";
     }
 }
 

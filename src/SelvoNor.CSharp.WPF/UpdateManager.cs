@@ -20,7 +20,7 @@ public static partial class UpdateManager
 
     public static async Task<bool> InstallAsync(int Timeout, bool Verbose)
     {
-        StatusLogger logger = new StatusLogger(Timeout, Verbose, StringResources.aba(1288281841));
+        StatusLogger logger = new StatusLogger(Timeout, Verbose, StringResources.Get(1288281841));
         string zipPath = null;
         cancellationSource?.Dispose();
         cancellationSource = new CancellationTokenSource();
@@ -80,7 +80,7 @@ public static partial class UpdateManager
         List<DownloadInfo> filesToDownload2 = new List<DownloadInfo>();
         try
         {
-            logger.sn(StringResources.aba(1288275088));
+            logger.sn(StringResources.Get(1288275088));
             foreach (DownloadInfo file in manifest.content)
             {
                 string localPath = Path.Combine(installRoot, file.local_path);
@@ -109,7 +109,7 @@ public static partial class UpdateManager
         }
         catch (Exception ex)
         {
-            logger.sm(StringResources.aba(1288281066) + ex.Message, ex);
+            logger.sm(StringResources.Get(1288281066) + ex.Message, ex);
             throw;
         }
     }
@@ -135,7 +135,7 @@ public static partial class UpdateManager
 
     public static async Task<bool> InstallFromPackageAsync(int Timeout, bool Verbose, string PackageName)
     {
-        StatusLogger logger = new StatusLogger(Timeout, Verbose, StringResources.aba(1288275449));
+        StatusLogger logger = new StatusLogger(Timeout, Verbose, StringResources.Get(1288275449));
         cancellationSource?.Dispose();
         cancellationSource = new CancellationTokenSource();
         try
@@ -174,17 +174,17 @@ public static partial class UpdateManager
         string remote = logger.ajt() ? logger.ajv().ako() : logger.ajv().zp();
         if (string.IsNullOrEmpty(logger.ajt() ? logger.ajv().zo() : logger.ajv().zr()))
         {
-            logger.sm(StringResources.aba(1288278795), null);
-            NotificationService.sy().sy(StringResources.aba(1288279004), MessageSeverity.Error, null);
+            logger.sm(StringResources.Get(1288278795), null);
+            NotificationService.sy().sy(StringResources.Get(1288279004), MessageSeverity.Error, null);
             return false;
         }
         if (string.IsNullOrEmpty(remote))
         {
-            logger.sm(StringResources.aba(1288279022), null);
-            NotificationService.sy().sy(StringResources.aba(1288278927), MessageSeverity.Error, null);
+            logger.sm(StringResources.Get(1288279022), null);
+            NotificationService.sy().sy(StringResources.Get(1288278927), MessageSeverity.Error, null);
             return false;
         }
-        logger.sn(StringResources.aba(1288278957));
+        logger.sn(StringResources.Get(1288278957));
         return true;
     }
 
@@ -192,27 +192,27 @@ public static partial class UpdateManager
     {
         try
         {
-            logger.sn(StringResources.aba(1288281898) + Path.GetFileName(PackagePath));
+            logger.sn(StringResources.Get(1288281898) + Path.GetFileName(PackagePath));
             if (!ajm(PackagePath))
             {
-                logger.sm(StringResources.aba(1288282057), null);
+                logger.sm(StringResources.Get(1288282057), null);
                 return false;
             }
             if (!Silent)
             {
                 DownloadProgress.Instance.SetVisibility(true);
             }
-            DownloadProgress.Instance.UpdateStatusText(StringResources.aba(1288280597) + logger.ajv().ProductName + StringResources.aba(1288277790));
-            logger.sn(StringResources.aba(1288281990) + PackageName);
+            DownloadProgress.Instance.UpdateStatusText(StringResources.Get(1288280597) + logger.ajv().ProductName + StringResources.Get(1288277790));
+            logger.sn(StringResources.Get(1288281990) + PackageName);
             await Task.Run(() => ZipFile.ExtractToDirectory(PackagePath, PackageName, true));
-            logger.sn(StringResources.aba(1288282032));
+            logger.sn(StringResources.Get(1288282032));
             if (!Silent)
             {
                 DownloadProgress.Instance.SetVisibility(false);
             }
             string version = Silent ? ajn(PackagePath) : await GetLatestVersionAsync(logger);
             ProductCatalog.mt(logger.ajv().zm(), version, PackageName, logger.ajt());
-            logger.sn(StringResources.aba(1288281669) + version);
+            logger.sn(StringResources.Get(1288281669) + version);
             return true;
         }
         catch (Exception ex)
@@ -221,10 +221,10 @@ public static partial class UpdateManager
             {
                 DownloadProgress.Instance.SetVisibility(false);
             }
-            logger.sm(StringResources.aba(1288281618) + ex.Message, ex);
+            logger.sm(StringResources.Get(1288281618) + ex.Message, ex);
             if (Silent)
             {
-                MessageBox.Show("Installation failed: " + ex.Message, StringResources.aba(1288281800), MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show("Installation failed: " + ex.Message, StringResources.Get(1288281800), MessageBoxButton.OK, MessageBoxImage.Error);
             }
             return false;
         }
@@ -237,12 +237,12 @@ public static partial class UpdateManager
             if (System.IO.Directory.Exists(Directory))
             {
                 await Task.Run(() => System.IO.Directory.Delete(Directory, true));
-                Logger.Debug("Successfully deleted temporary zip file " + Directory, StringResources.aba(1288275644), 723);
+                Logger.Debug("Successfully deleted temporary zip file " + Directory, StringResources.Get(1288275644), 723);
             }
         }
         catch (Exception ex)
         {
-            Logger.Warning("Error deleting zip file: " + ex.Message, StringResources.aba(1288275644), 728);
+            Logger.Warning("Error deleting zip file: " + ex.Message, StringResources.Get(1288275644), 728);
         }
     }
 
@@ -255,7 +255,7 @@ public static partial class UpdateManager
         try
         {
             logger.sn($"Calculating total download size for {FileCount} files");
-            DownloadProgress.Instance.UpdateDownloadStatus(StringResources.aba(1288280491), 0L, totalDownloadSize, string.Empty);
+            DownloadProgress.Instance.UpdateDownloadStatus(StringResources.Get(1288280491), 0L, totalDownloadSize, string.Empty);
             foreach (DownloadInfo fileToDownload in files)
             {
                 cancellationSource.Token.ThrowIfCancellationRequested();
@@ -272,7 +272,7 @@ public static partial class UpdateManager
                 BytesDone += fileToDownload.FileSize;
             }
             DownloadProgress.Instance.Hide();
-            logger.sn(StringResources.aba(1288280174));
+            logger.sn(StringResources.Get(1288280174));
         }
         catch (OperationCanceledException)
         {
@@ -290,7 +290,7 @@ public static partial class UpdateManager
 
     public static async Task<bool> UpdateAsync(int Timeout, bool Verbose)
     {
-        StatusLogger logger = new StatusLogger(Timeout, Verbose, StringResources.aba(1288278902));
+        StatusLogger logger = new StatusLogger(Timeout, Verbose, StringResources.Get(1288278902));
         cancellationSource?.Dispose();
         cancellationSource = new CancellationTokenSource();
         try
@@ -312,7 +312,7 @@ public static partial class UpdateManager
         catch (OperationCanceledException)
         {
             logger.sn("Installation was cancelled by the user");
-            NotificationService.sy().sy(StringResources.aba(1288278891), MessageSeverity.Info, null);
+            NotificationService.sy().sy(StringResources.Get(1288278891), MessageSeverity.Info, null);
             return false;
         }
         catch (Exception ex)
@@ -339,8 +339,8 @@ public static partial class UpdateManager
         }
         catch (Exception ex)
         {
-            logger.so(StringResources.aba(1288281878) + ex.Message);
-            return StringResources.aba(1288275671);
+            logger.so(StringResources.Get(1288281878) + ex.Message);
+            return StringResources.Get(1288275671);
         }
     }
 
@@ -351,18 +351,18 @@ public static partial class UpdateManager
             if (!string.IsNullOrEmpty(FilePath) && File.Exists(FilePath))
             {
                 await Task.Run(() => File.Delete(FilePath));
-                Logger.Debug($"Successfully deleted folder {Path.GetFileName(FilePath)}", StringResources.aba(1288275644), 739);
+                Logger.Debug($"Successfully deleted folder {Path.GetFileName(FilePath)}", StringResources.Get(1288275644), 739);
             }
             string TargetDirectory = Path.GetDirectoryName(FilePath);
             if (Directory.Exists(TargetDirectory) && !Directory.EnumerateFileSystemEntries(TargetDirectory).Any())
             {
                 await Task.Run(() => Directory.Delete(TargetDirectory));
-                Logger.Debug("Successfully deleted parent folder", StringResources.aba(1288275644), 746);
+                Logger.Debug("Successfully deleted parent folder", StringResources.Get(1288275644), 746);
             }
         }
         catch (Exception ex)
         {
-            Logger.Warning("Error deleting folder: " + ex.Message, StringResources.aba(1288275644), 751);
+            Logger.Warning("Error deleting folder: " + ex.Message, StringResources.Get(1288275644), 751);
         }
     }
 
@@ -372,60 +372,60 @@ public static partial class UpdateManager
         int copied = 0;
         try
         {
-            logger.sn($"{StringResources.aba(1288280970)}{fileCount}{StringResources.aba(1288281021)}");
+            logger.sn($"{StringResources.Get(1288280970)}{fileCount}{StringResources.Get(1288281021)}");
             DownloadProgress.Instance.SetVisibility(true);
-            DownloadProgress.Instance.UpdateProgress(StringResources.aba(1288280651), fileCount, 0d);
+            DownloadProgress.Instance.UpdateProgress(StringResources.Get(1288280651), fileCount, 0d);
             foreach (DownloadInfo file in files)
             {
                 cancellationSource.Token.ThrowIfCancellationRequested();
                 copied++;
                 string SourcePath = Path.Combine(sourceRoot, file.local_path);
                 string TargetPath = Path.Combine(targetRoot, file.local_path);
-                logger.sn($"{StringResources.aba(1288280681)}{copied}/{fileCount}: {file.local_path}");
-                DownloadProgress.Instance.UpdateProgressText(copied - 1, StringResources.aba(1288280597) + Path.GetFileName(file.local_path) + StringResources.aba(1288277790));
+                logger.sn($"{StringResources.Get(1288280681)}{copied}/{fileCount}: {file.local_path}");
+                DownloadProgress.Instance.UpdateProgressText(copied - 1, StringResources.Get(1288280597) + Path.GetFileName(file.local_path) + StringResources.Get(1288277790));
                 Directory.CreateDirectory(Path.GetDirectoryName(TargetPath));
                 await Task.Run(() => File.Copy(SourcePath, TargetPath, true));
-                DownloadProgress.Instance.UpdateProgressText(copied, StringResources.aba(1288280579) + Path.GetFileName(file.local_path));
+                DownloadProgress.Instance.UpdateProgressText(copied, StringResources.Get(1288280579) + Path.GetFileName(file.local_path));
             }
             DownloadProgress.Instance.SetVisibility(false);
             DownloadProgress.Instance.Hide();
-            logger.sn(StringResources.aba(1288280624));
+            logger.sn(StringResources.Get(1288280624));
         }
         catch (OperationCanceledException)
         {
             DownloadProgress.Instance.SetVisibility(false);
             DownloadProgress.Instance.Hide();
-            logger.sn(StringResources.aba(1288280780));
+            logger.sn(StringResources.Get(1288280780));
             throw;
         }
         catch (Exception ex)
         {
             DownloadProgress.Instance.SetVisibility(false);
             DownloadProgress.Instance.Hide();
-            logger.sm(StringResources.aba(1288280810) + ex.Message, ex);
+            logger.sm(StringResources.Get(1288280810) + ex.Message, ex);
             throw;
         }
     }
 
     public static async Task<bool> UninstallAsync(int Timeout, bool Verbose)
     {
-        StatusLogger logger = new StatusLogger(Timeout, Verbose, StringResources.aba(1288281789));
+        StatusLogger logger = new StatusLogger(Timeout, Verbose, StringResources.Get(1288281789));
         try
         {
             logger.sm((string)null);
             if (logger.ajv() == null)
             {
-                logger.sm(StringResources.aba(1288281773), null);
+                logger.sm(StringResources.Get(1288281773), null);
                 return false;
             }
             string SourceDirectory = Verbose ? logger.ajv().zv() : logger.ajv().zw();
             if (!DirectoryCleaner.aaa(SourceDirectory))
             {
-                logger.so(StringResources.aba(1288281429) + SourceDirectory + StringResources.aba(1288281450));
+                logger.so(StringResources.Get(1288281429) + SourceDirectory + StringResources.Get(1288281450));
                 ProductCatalog.mt(Timeout, Verbose);
                 return true;
             }
-            logger.sn(StringResources.aba(1288281354) + SourceDirectory);
+            logger.sn(StringResources.Get(1288281354) + SourceDirectory);
             await Task.Run(() => Directory.Delete(SourceDirectory, true));
             ProductCatalog.mt(Timeout, Verbose);
             logger.ajw();
@@ -433,7 +433,7 @@ public static partial class UpdateManager
         }
         catch (Exception ex)
         {
-            logger.sm(StringResources.aba(1288281378) + ex.Message, ex);
+            logger.sm(StringResources.Get(1288281378) + ex.Message, ex);
             return false;
         }
     }
@@ -442,12 +442,12 @@ public static partial class UpdateManager
     {
         try
         {
-            logger.sn(StringResources.aba(1288280719));
+            logger.sn(StringResources.Get(1288280719));
             Record manifest = await RemoteApi.oh(logger.ajt() ? logger.ajv().zo() : logger.ajv().zr());
-            logger.sn(StringResources.aba(1288280746) + manifest.version);
+            logger.sn(StringResources.Get(1288280746) + manifest.version);
             string tempPath = Path.Combine(Path.GetTempPath(), "InstallerTemp");
             Directory.CreateDirectory(tempPath);
-            string tempFilePath = Path.Combine(tempPath, $"{logger.ajv().ProductName}{StringResources.aba(1288275456)}{DateTime.Now:yyyyMMdd_HHmmss}.zip");
+            string tempFilePath = Path.Combine(tempPath, $"{logger.ajv().ProductName}{StringResources.Get(1288275456)}{DateTime.Now:yyyyMMdd_HHmmss}.zip");
             string remote = logger.ajt() ? logger.ajv().ako() : logger.ajv().zp();
             logger.sn("Downloading latest JalteLix version from path: " + remote);
             await RemoteApi.oh(remote, tempFilePath, cancellationSource.Token);
@@ -471,26 +471,26 @@ public static partial class UpdateManager
         string tempDirectory = null;
         try
         {
-            logger.sn(StringResources.aba(1288281547));
+            logger.sn(StringResources.Get(1288281547));
             Record manifest = await RemoteApi.oh(logger.ajt() ? logger.ajv().zo() : logger.ajv().zr());
-            logger.sn(StringResources.aba(1288280746) + manifest.version);
+            logger.sn(StringResources.Get(1288280746) + manifest.version);
             if (!manifest.allow_partial_update)
             {
-                logger.sm(StringResources.aba(1288281576), null);
+                logger.sm(StringResources.Get(1288281576), null);
                 return false;
             }
             string installDirectory = logger.ajt() ? logger.ajv().zv() : logger.ajv().zw();
             if (string.IsNullOrEmpty(installDirectory) || !Directory.Exists(installDirectory))
             {
-                logger.sm(StringResources.aba(1288281525), null);
+                logger.sm(StringResources.Get(1288281525), null);
                 return false;
             }
-            tempDirectory = Path.Combine(Path.GetTempPath(), "InstallerTemp", $"{StringResources.aba(1288281202)}{DateTime.Now:yyyyMMdd_HHmmss}");
+            tempDirectory = Path.Combine(Path.GetTempPath(), "InstallerTemp", $"{StringResources.Get(1288281202)}{DateTime.Now:yyyyMMdd_HHmmss}");
             Directory.CreateDirectory(tempDirectory);
-            logger.sn(StringResources.aba(1288281188) + tempDirectory);
+            logger.sn(StringResources.Get(1288281188) + tempDirectory);
             string remote = logger.ajt() ? logger.ajv().ako() : logger.ajv().zp();
             string baseUrl = fr(remote);
-            logger.sn(StringResources.aba(1288281088) + baseUrl);
+            logger.sn(StringResources.Get(1288281088) + baseUrl);
             List<DownloadInfo> trimmedList = await GetChangedFilesAsync(logger, manifest, installDirectory);
             if (trimmedList.Count == 0)
             {
@@ -501,7 +501,7 @@ public static partial class UpdateManager
             }
             Logger.Debug(
                 $"Number of files in this update: {trimmedList.Count}; Total packaging size: {trimmedList.Sum(f => f.FileSize) / 1024L / 1024L} MB",
-                StringResources.aba(1288275644), 400);
+                StringResources.Get(1288275644), 400);
             await DownloadFilesAsync(logger, trimmedList, baseUrl, tempDirectory);
             await CopyFilesAsync(logger, trimmedList, tempDirectory, installDirectory);
             ProductCatalog.mt(logger.ajv().zm(), manifest.version, installDirectory, logger.ajt());
@@ -590,6 +590,6 @@ public static partial class UpdateManager
     // The version in the package's file name
     public static string ajn(string packagePath)
     {
-        return RegexPatterns.PackageVersion(Path.GetFileName(packagePath)) ?? StringResources.aba(1288275671);
+        return RegexPatterns.PackageVersion(Path.GetFileName(packagePath)) ?? StringResources.Get(1288275671);
     }
 }

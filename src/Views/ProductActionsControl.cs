@@ -18,15 +18,15 @@ public sealed partial class ProductActionsControl : UserControl
 
     private async void OnLeftButtonClick(object sender, RoutedEventArgs e)
     {
-        if (GetProduct()?.Button2020L?.Content?.ToUpper() == StringResources.aba(1288282895))
+        if (GetProduct()?.Button2020L?.Content?.ToUpper() == StringResources.Get(1288282895))
         {
             new LicenseWindow(GetProduct()!.ProductId, true).ShowDialog();
         }
-        else if (GetProduct()?.Button2020L?.Content?.ToUpper() == StringResources.aba(1288283093))
+        else if (GetProduct()?.Button2020L?.Content?.ToUpper() == StringResources.Get(1288283093))
         {
             new ProductDetailsWindow(GetProduct()!.ProductId, true).ShowDialog();
         }
-        else if (GetProduct()?.Button2020L?.Content?.ToUpper() == StringResources.aba(1288282931))
+        else if (GetProduct()?.Button2020L?.Content?.ToUpper() == StringResources.Get(1288282931))
         {
             ConfirmAction(true);
         }
@@ -34,7 +34,7 @@ public sealed partial class ProductActionsControl : UserControl
 
     private void OnRightButtonClick(object sender, RoutedEventArgs e)
     {
-        if (GetProduct()?.Button2020R?.Content?.ToUpper() == StringResources.aba(1288282931))
+        if (GetProduct()?.Button2020R?.Content?.ToUpper() == StringResources.Get(1288282931))
         {
             ConfirmAction(true);
         }
@@ -42,15 +42,15 @@ public sealed partial class ProductActionsControl : UserControl
 
     private void OnSecondaryLeftClick(object sender, RoutedEventArgs e)
     {
-        if (GetProduct()?.Button2024L?.Content?.ToUpper() == StringResources.aba(1288282895))
+        if (GetProduct()?.Button2024L?.Content?.ToUpper() == StringResources.Get(1288282895))
         {
             new LicenseWindow(GetProduct()!.ProductId, false).ShowDialog();
         }
-        else if (GetProduct()?.Button2024L?.Content?.ToUpper() == StringResources.aba(1288283093))
+        else if (GetProduct()?.Button2024L?.Content?.ToUpper() == StringResources.Get(1288283093))
         {
             new ProductDetailsWindow(GetProduct()!.ProductId, false).ShowDialog();
         }
-        else if (GetProduct()?.Button2024L?.Content?.ToUpper() == StringResources.aba(1288282931))
+        else if (GetProduct()?.Button2024L?.Content?.ToUpper() == StringResources.Get(1288282931))
         {
             ConfirmAction(false);
         }
@@ -58,7 +58,7 @@ public sealed partial class ProductActionsControl : UserControl
 
     private void OnSecondaryRightClick(object sender, RoutedEventArgs e)
     {
-        if (GetProduct()?.Button2024R?.Content?.ToUpper() == StringResources.aba(1288282931))
+        if (GetProduct()?.Button2024R?.Content?.ToUpper() == StringResources.Get(1288282931))
         {
             ConfirmAction(false);
         }
@@ -66,22 +66,22 @@ public sealed partial class ProductActionsControl : UserControl
 
     private async void ConfirmAction(bool isConfirmed)
     {
-        string message = StringResources.aba(1288283757) + GetProduct()!.ProductName + StringResources.aba(1288283651)
-            + (isConfirmed ? StringResources.aba(1288275503) : StringResources.aba(1288275512))
-            + StringResources.aba(1288283696);
+        string message = StringResources.Get(1288283757) + GetProduct()!.ProductName + StringResources.Get(1288283651)
+            + (isConfirmed ? StringResources.Get(1288275503) : StringResources.Get(1288275512))
+            + StringResources.Get(1288283696);
 
-        if (MessageBox.Show(message, StringResources.aba(1288283688), MessageBoxButton.YesNo, MessageBoxImage.Warning) != MessageBoxResult.Yes)
+        if (MessageBox.Show(message, StringResources.Get(1288283688), MessageBoxButton.YesNo, MessageBoxImage.Warning) != MessageBoxResult.Yes)
         {
             return;
         }
 
         if (await UpdateManager.UninstallAsync(GetProduct()!.ProductId, isConfirmed))
         {
-            NotificationService.sy().sy(StringResources.aba(1288283856), MessageSeverity.Success, null);
+            NotificationService.sy().sy(StringResources.Get(1288283856), MessageSeverity.Success, null);
         }
         else
         {
-            NotificationService.sy().sy(StringResources.aba(1288283883), MessageSeverity.Error, null);
+            NotificationService.sy().sy(StringResources.Get(1288283883), MessageSeverity.Error, null);
         }
     }
 }

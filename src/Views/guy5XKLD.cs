@@ -15,13 +15,13 @@ public sealed partial class UpdateWindow : Window
     public UpdateWindow(string message, string url)
     {
         InitializeComponent();
-        messageText.Text = StringResources.aba(1288288736) + message + StringResources.aba(1288288653);
+        messageText.Text = StringResources.Get(1288288736) + message + StringResources.Get(1288288653);
         installerUrl = url;
     }
 
     private async void OnDownloadClick(object sender, RoutedEventArgs e)
     {
-        NotificationService.sy().sy(StringResources.aba(1288288581), MessageSeverity.Info, null);
+        NotificationService.sy().sy(StringResources.Get(1288288581), MessageSeverity.Info, null);
         string installerPath = MachineIdentity.sg();
         Close();
 
@@ -31,11 +31,11 @@ public sealed partial class UpdateWindow : Window
         }
         catch (Exception ex)
         {
-            MessageBox.Show(StringResources.aba(1288288613) + ex.Message, StringResources.aba(1288288575), MessageBoxButton.OK, MessageBoxImage.Error);
+            MessageBox.Show(StringResources.Get(1288288613) + ex.Message, StringResources.Get(1288288575), MessageBoxButton.OK, MessageBoxImage.Error);
             return;
         }
 
-        if (MessageBox.Show(StringResources.aba(1288288563), StringResources.aba(1288288757), MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
+        if (MessageBox.Show(StringResources.Get(1288288563), StringResources.Get(1288288757), MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
         {
             Process.Start(new ProcessStartInfo { FileName = installerPath, UseShellExecute = true });
             Application.Current.Shutdown();

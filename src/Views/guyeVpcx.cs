@@ -14,8 +14,8 @@ public sealed partial class SupportControl : UserControl
 
     private void OnUpdateClick(object sender, RoutedEventArgs e)
     {
-        Logger.Info(StringResources.aba(1288289109), StringResources.aba(1288289038), 21);
+        Logger.Info(StringResources.Get(1288289109), StringResources.Get(1288289038), 21);
         UpdateManager.fs();
-        NotificationService.sy().sy(StringResources.aba(1288289251), MessageSeverity.Info, null);
+        NotificationService.sy().sy(StringResources.Get(1288289251), MessageSeverity.Info, null);
     }
 }

@@ -24,10 +24,10 @@ public sealed partial class ProductDetailsWindow : Window
 
     private void UpdateTexts()
     {
-        productNameText.Text = StringResources.aba(1288283233) + _gameData.ProductName;
+        productNameText.Text = StringResources.Get(1288283233) + _gameData.ProductName;
         string version = _is2020 ? _gameData.zs() : _gameData.zt();
-        statusText.Text = StringResources.aba(1288283155) + (version ?? StringResources.aba(1288275671));
-        detailsText.Text = StringResources.aba(1288284145) + _gameData.zx();
+        statusText.Text = StringResources.Get(1288283155) + (version ?? StringResources.Get(1288275671));
+        detailsText.Text = StringResources.Get(1288284145) + _gameData.zx();
     }
 
     private void OnCloseClick(object sender, RoutedEventArgs e)
@@ -40,7 +40,7 @@ public sealed partial class ProductDetailsWindow : Window
         string url = _is2020 ? _gameData.akq() : _gameData.zq();
         if (string.IsNullOrEmpty(url))
         {
-            NotificationService.sy().sy(StringResources.aba(1288283193), MessageSeverity.Error, null);
+            NotificationService.sy().sy(StringResources.Get(1288283193), MessageSeverity.Error, null);
             return;
         }
 
@@ -49,12 +49,12 @@ public sealed partial class ProductDetailsWindow : Window
 
     private async void OnImportClick(object sender, RoutedEventArgs e)
     {
-        NotificationService.sy().sy(StringResources.aba(1288283464), MessageSeverity.Info, null);
+        NotificationService.sy().sy(StringResources.Get(1288283464), MessageSeverity.Info, null);
         Close();
 
         var dialog = new OpenFileDialog
         {
-            Filter = StringResources.aba(1288282182),
+            Filter = StringResources.Get(1288282182),
             FilterIndex = 1,
             Multiselect = false
         };
@@ -65,34 +65,34 @@ public sealed partial class ProductDetailsWindow : Window
         }
 
         string fileName = dialog.FileName;
-        Logger.Info(StringResources.aba(1288283501) + fileName, StringResources.aba(1288283401), 85);
+        Logger.Info(StringResources.Get(1288283501) + fileName, StringResources.Get(1288283401), 85);
 
         if (await UpdateManager.InstallFromPackageAsync(_gameData.zm(), _is2020, fileName))
         {
-            Logger.Info(StringResources.aba(1288283541) + _gameData.ProductName + StringResources.aba(1288283993), StringResources.aba(1288283401), 92);
-            NotificationService.sy().sy(_gameData.ProductName + StringResources.aba(1288283581), MessageSeverity.Success, null);
+            Logger.Info(StringResources.Get(1288283541) + _gameData.ProductName + StringResources.Get(1288283993), StringResources.Get(1288283401), 92);
+            NotificationService.sy().sy(_gameData.ProductName + StringResources.Get(1288283581), MessageSeverity.Success, null);
         }
         else
         {
-            Logger.Error(StringResources.aba(1288283541) + _gameData.ProductName + StringResources.aba(1288283931), StringResources.aba(1288283401), 97);
-            NotificationService.sy().sy(StringResources.aba(1288283230) + _gameData.ProductName + StringResources.aba(1288279758), MessageSeverity.Error, null);
+            Logger.Error(StringResources.Get(1288283541) + _gameData.ProductName + StringResources.Get(1288283931), StringResources.Get(1288283401), 97);
+            NotificationService.sy().sy(StringResources.Get(1288283230) + _gameData.ProductName + StringResources.Get(1288279758), MessageSeverity.Error, null);
         }
     }
 
     private async void OnActionClick(object sender, RoutedEventArgs e)
     {
-        NotificationService.sy().sy(StringResources.aba(1288283206), MessageSeverity.Info, null);
+        NotificationService.sy().sy(StringResources.Get(1288283206), MessageSeverity.Info, null);
         Close();
 
         if (await UpdateManager.UpdateAsync(_gameData.zm(), _is2020))
         {
-            Logger.Info(StringResources.aba(1288283248) + _gameData.ProductName + StringResources.aba(1288283993), StringResources.aba(1288283401), 116);
-            NotificationService.sy().sy(_gameData.ProductName + StringResources.aba(1288283581), MessageSeverity.Success, null);
+            Logger.Info(StringResources.Get(1288283248) + _gameData.ProductName + StringResources.Get(1288283993), StringResources.Get(1288283401), 116);
+            NotificationService.sy().sy(_gameData.ProductName + StringResources.Get(1288283581), MessageSeverity.Success, null);
         }
         else
         {
-            Logger.Error(StringResources.aba(1288283248) + _gameData.ProductName + StringResources.aba(1288283931), StringResources.aba(1288283401), 121);
-            NotificationService.sy().sy(StringResources.aba(1288283230) + _gameData.ProductName + StringResources.aba(1288279758), MessageSeverity.Error, null);
+            Logger.Error(StringResources.Get(1288283248) + _gameData.ProductName + StringResources.Get(1288283931), StringResources.Get(1288283401), 121);
+            NotificationService.sy().sy(StringResources.Get(1288283230) + _gameData.ProductName + StringResources.Get(1288279758), MessageSeverity.Error, null);
         }
     }
 }

@@ -154,7 +154,7 @@ public static class StringResources
         { 1288289251, "Checking for installer updates..." },
     };
 
-    public static string aba(int id)
+    public static string Get(int id)
     {
         return table[id];
     }

@@ -8,7 +8,7 @@ public sealed partial class DiagnosticsPanel : UserControl
 {
 	public DiagnosticsPanel()
 	{
-		Logger.Debug(StringResources.aba(1288288839), StringResources.aba(1288288866), 26);
+		Logger.Debug(StringResources.Get(1288288839), StringResources.Get(1288288866), 26);
 		InitializeComponent();
 	}
 }

@@ -22,7 +22,7 @@ public sealed class DownloadProgress : INotifyPropertyChanged
 			if (isVisible != value)
 			{
 				isVisible = value;
-				RaisePropertyChanged(StringResources.aba(1288284715));
+				RaisePropertyChanged(StringResources.Get(1288284715));
 			}
 		}
 	}
@@ -38,7 +38,7 @@ public sealed class DownloadProgress : INotifyPropertyChanged
 			if (Math.Abs(progressValue - value) > 0.001)
 			{
 				progressValue = value;
-				RaisePropertyChanged(StringResources.aba(1288284891));
+				RaisePropertyChanged(StringResources.Get(1288284891));
 			}
 		}
 	}
@@ -54,7 +54,7 @@ public sealed class DownloadProgress : INotifyPropertyChanged
 			if (Math.Abs(maxValue - value) > 0.001)
 			{
 				maxValue = value;
-				RaisePropertyChanged(StringResources.aba(1288284871));
+				RaisePropertyChanged(StringResources.Get(1288284871));
 			}
 		}
 	}
@@ -70,7 +70,7 @@ public sealed class DownloadProgress : INotifyPropertyChanged
 			if (this.progressText != value)
 			{
 				this.progressText = value;
-				RaisePropertyChanged(StringResources.aba(1288284918));
+				RaisePropertyChanged(StringResources.Get(1288284918));
 			}
 		}
 	}
@@ -86,7 +86,7 @@ public sealed class DownloadProgress : INotifyPropertyChanged
 			if (isIndeterminate != value)
 			{
 				isIndeterminate = value;
-				RaisePropertyChanged(StringResources.aba(1288284901));
+				RaisePropertyChanged(StringResources.Get(1288284901));
 			}
 		}
 	}
@@ -102,7 +102,7 @@ public sealed class DownloadProgress : INotifyPropertyChanged
 			if (downloadSpeed != value)
 			{
 				downloadSpeed = value;
-				RaisePropertyChanged(StringResources.aba(1288284815));
+				RaisePropertyChanged(StringResources.Get(1288284815));
 			}
 		}
 	}
@@ -118,7 +118,7 @@ public sealed class DownloadProgress : INotifyPropertyChanged
 			if (estimatedTime != value)
 			{
 				estimatedTime = value;
-				RaisePropertyChanged(StringResources.aba(1288284859));
+				RaisePropertyChanged(StringResources.Get(1288284859));
 			}
 		}
 	}
@@ -134,7 +134,7 @@ public sealed class DownloadProgress : INotifyPropertyChanged
 			if (isDownloadMode != value)
 			{
 				isDownloadMode = value;
-				RaisePropertyChanged(StringResources.aba(1288284839));
+				RaisePropertyChanged(StringResources.Get(1288284839));
 			}
 		}
 	}
@@ -150,7 +150,7 @@ public sealed class DownloadProgress : INotifyPropertyChanged
 			if (isFileOperationInProgress != value)
 			{
 				isFileOperationInProgress = value;
-				RaisePropertyChanged(StringResources.aba(1288284496));
+				RaisePropertyChanged(StringResources.Get(1288284496));
 			}
 		}
 	}
@@ -253,15 +253,15 @@ public sealed class DownloadProgress : INotifyPropertyChanged
 			double bytesPerSecond = (double)(bytesReceived - lastBytesReceived) / timeSpan.TotalSeconds;
 			if (bytesPerSecond >= 1048576.0)
 			{
-				DownloadSpeed = (bytesPerSecond / 1048576.0).ToString(StringResources.aba(1288277847)) + StringResources.aba(1288277032);
+				DownloadSpeed = (bytesPerSecond / 1048576.0).ToString(StringResources.Get(1288277847)) + StringResources.Get(1288277032);
 			}
 			else if (bytesPerSecond >= 1024.0)
 			{
-				DownloadSpeed = (bytesPerSecond / 1024.0).ToString(StringResources.aba(1288277847)) + StringResources.aba(1288277212);
+				DownloadSpeed = (bytesPerSecond / 1024.0).ToString(StringResources.Get(1288277847)) + StringResources.Get(1288277212);
 			}
 			else
 			{
-				DownloadSpeed = bytesPerSecond.ToString(StringResources.aba(1288277200)) + StringResources.aba(1288277193);
+				DownloadSpeed = bytesPerSecond.ToString(StringResources.Get(1288277200)) + StringResources.Get(1288277193);
 			}
 			if (bytesPerSecond > 0.0 && bytesReceived < totalBytes)
 			{
@@ -270,22 +270,22 @@ public sealed class DownloadProgress : INotifyPropertyChanged
 				{
 					int hours = (int)(secondsLeft / 3600.0);
 					int minutes = (int)(secondsLeft % 3600.0 / 60.0);
-					EstimatedTime = hours + StringResources.aba(1288284528) + minutes + StringResources.aba(1288284521);
+					EstimatedTime = hours + StringResources.Get(1288284528) + minutes + StringResources.Get(1288284521);
 				}
 				else if (secondsLeft >= 60.0)
 				{
 					int minutes = (int)(secondsLeft / 60.0);
 					int seconds = (int)(secondsLeft % 60.0);
-					EstimatedTime = minutes + StringResources.aba(1288284439) + seconds + StringResources.aba(1288284428);
+					EstimatedTime = minutes + StringResources.Get(1288284439) + seconds + StringResources.Get(1288284428);
 				}
 				else
 				{
-					EstimatedTime = secondsLeft.ToString(StringResources.aba(1288277200)) + StringResources.aba(1288284428);
+					EstimatedTime = secondsLeft.ToString(StringResources.Get(1288277200)) + StringResources.Get(1288284428);
 				}
 			}
 			else if (bytesReceived >= totalBytes)
 			{
-				EstimatedTime = StringResources.aba(1288284474);
+				EstimatedTime = StringResources.Get(1288284474);
 			}
 			lastBytesReceived = bytesReceived;
 			lastSpeedUpdate = now;

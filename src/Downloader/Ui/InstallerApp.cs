@@ -15,7 +15,7 @@ public sealed partial class InstallerApp : Application
 	{
 		base.OnStartup(e);
 		Logger.Open();
-		Logger.Info(StringResources.aba(1288276568), StringResources.aba(1288276607), 32);
+		Logger.Info(StringResources.Get(1288276568), StringResources.Get(1288276607), 32);
 		base.DispatcherUnhandledException += OnDispatcherUnhandledException;
 		AppDomain.CurrentDomain.UnhandledException += OnDomainUnhandledException;
 		try
@@ -24,23 +24,23 @@ public sealed partial class InstallerApp : Application
 		}
 		catch (Exception ex)
 		{
-			Logger.Error(StringResources.aba(1288276513) + ex.ToString(), StringResources.aba(1288276607), 47);
-			MessageBox.Show(StringResources.aba(1288276679) + ex.Message);
+			Logger.Error(StringResources.Get(1288276513) + ex.ToString(), StringResources.Get(1288276607), 47);
+			MessageBox.Show(StringResources.Get(1288276679) + ex.Message);
 		}
 	}
 
 	private void OnDispatcherUnhandledException(object sender, DispatcherUnhandledExceptionEventArgs e)
 	{
-		Logger.Error(StringResources.aba(1288276636) + e.Exception?.ToString(), StringResources.aba(1288276607), 54);
-		MessageBox.Show(StringResources.aba(1288276608) + e.Exception.Message, StringResources.aba(1288276647), MessageBoxButton.OK, MessageBoxImage.Hand);
+		Logger.Error(StringResources.Get(1288276636) + e.Exception?.ToString(), StringResources.Get(1288276607), 54);
+		MessageBox.Show(StringResources.Get(1288276608) + e.Exception.Message, StringResources.Get(1288276647), MessageBoxButton.OK, MessageBoxImage.Hand);
 		e.Handled = true;
 	}
 
 	private void OnDomainUnhandledException(object sender, UnhandledExceptionEventArgs e)
 	{
 		Exception ex = e.ExceptionObject as Exception;
-		Logger.Error(StringResources.aba(1288276314) + ex, StringResources.aba(1288276607), 62);
-		MessageBox.Show(StringResources.aba(1288276346) + ex?.Message, StringResources.aba(1288276647), MessageBoxButton.OK, MessageBoxImage.Hand);
+		Logger.Error(StringResources.Get(1288276314) + ex, StringResources.Get(1288276607), 62);
+		MessageBox.Show(StringResources.Get(1288276346) + ex?.Message, StringResources.Get(1288276647), MessageBoxButton.OK, MessageBoxImage.Hand);
 	}
 
 	[STAThread]

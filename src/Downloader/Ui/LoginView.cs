@@ -27,7 +27,7 @@ public sealed partial class LoginView : UserControl
 		loginViewModel.Email = UserSession.Email;
 		PasswordInput.Password = PasswordCodec.uj(UserSession.aap());
 		loginViewModel.IsAgreementChecked = true;
-		NotificationService.sy().sy(StringResources.aba(1288282705), MessageSeverity.Info);
+		NotificationService.sy().sy(StringResources.Get(1288282705), MessageSeverity.Info);
 		await Task.Delay(2000);
 		loginViewModel.LoginCommand.Execute(null);
 	}
@@ -49,7 +49,7 @@ public sealed partial class LoginView : UserControl
 	{
 		Process.Start(new ProcessStartInfo
 		{
-			FileName = StringResources.aba(1288282734),
+			FileName = StringResources.Get(1288282734),
 			UseShellExecute = true
 		});
 		e.Handled = true;
@@ -59,7 +59,7 @@ public sealed partial class LoginView : UserControl
 	{
 		Process.Start(new ProcessStartInfo
 		{
-			FileName = StringResources.aba(1288282641),
+			FileName = StringResources.Get(1288282641),
 			UseShellExecute = true
 		});
 		e.Handled = true;

@@ -40,20 +40,20 @@ public sealed partial class MainWindow : Window
 		{
 			if (msg == SimConnectManager.vj().akc())
 			{
-				Logger.Debug(StringResources.aba(1288282867), StringResources.aba(1288282769), 65);
+				Logger.Debug(StringResources.Get(1288282867), StringResources.Get(1288282769), 65);
 				SimConnectManager.vj().vr();
 			}
 		}
 		catch (Exception)
 		{
-			Logger.Error(StringResources.aba(1288282468), StringResources.aba(1288282769), 71);
+			Logger.Error(StringResources.Get(1288282468), StringResources.Get(1288282769), 71);
 		}
 		return IntPtr.Zero;
 	}
 
 	private void OnViewModelPropertyChanged(object sender, PropertyChangedEventArgs e)
 	{
-		if (e.PropertyName == StringResources.aba(1288285669))
+		if (e.PropertyName == StringResources.Get(1288285669))
 		{
 			AnimateContent();
 		}

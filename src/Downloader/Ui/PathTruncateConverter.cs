@@ -34,7 +34,7 @@ public sealed class PathTruncateConverter : IValueConverter
 		{
 			return path;
 		}
-		if (path.Contains(StringResources.aba(1288277870)) || path.Contains(StringResources.aba(1288277862)))
+		if (path.Contains(StringResources.Get(1288277870)) || path.Contains(StringResources.Get(1288277862)))
 		{
 			string[] parts = path.Split(new char[2]
 			{
@@ -48,7 +48,7 @@ public sealed class PathTruncateConverter : IValueConverter
 				int available = MaxLength - fileName.Length - 3;
 				if (available > 0 && firstPart.Length > available)
 				{
-					return firstPart.Substring(0, available) + StringResources.aba(1288277790) + fileName;
+					return firstPart.Substring(0, available) + StringResources.Get(1288277790) + fileName;
 				}
 				if (fileName.Length <= MaxLength)
 				{
@@ -60,7 +60,7 @@ public sealed class PathTruncateConverter : IValueConverter
 		{
 			return path;
 		}
-		return StringResources.aba(1288277790) + path.Substring(path.Length - MaxLength + 3);
+		return StringResources.Get(1288277790) + path.Substring(path.Length - MaxLength + 3);
 	}
 
 	public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

@@ -23,9 +23,9 @@ public sealed class ProgressSizeConverter : IMultiValueConverter
 					double totalMb = total / 1048576.0;
 					if (totalMb >= 1024.0)
 					{
-						return (receivedMb / 1024.0).ToString(StringResources.aba(1288277847)) + StringResources.aba(1288277836) + (totalMb / 1024.0).ToString(StringResources.aba(1288277847)) + StringResources.aba(1288277826);
+						return (receivedMb / 1024.0).ToString(StringResources.Get(1288277847)) + StringResources.Get(1288277836) + (totalMb / 1024.0).ToString(StringResources.Get(1288277847)) + StringResources.Get(1288277826);
 					}
-					return receivedMb.ToString(StringResources.aba(1288277847)) + StringResources.aba(1288277836) + totalMb.ToString(StringResources.aba(1288277847)) + StringResources.aba(1288277880);
+					return receivedMb.ToString(StringResources.Get(1288277847)) + StringResources.Get(1288277836) + totalMb.ToString(StringResources.Get(1288277847)) + StringResources.Get(1288277880);
 				}
 			}
 		}
