@@ -46,13 +46,13 @@ namespace Downloader.Ui
         private void NA_Share_Click(object sender, RoutedEventArgs e)
         {
             string link = _isAlternate ? _product.akq() : _product.zq();
-            if (string.IsNullOrEmpty(link)) { NotificationService.sy().sy(StringResources.Get(1288284055), MessageSeverity.Error); return; }
+            if (string.IsNullOrEmpty(link)) { NotificationService.GetInstance().Show(StringResources.Get(1288284055), MessageSeverity.Error); return; }
             Process.Start(new ProcessStartInfo(link) { UseShellExecute = true });
         }
 
         private async void NA_Local_Click(object sender, RoutedEventArgs e)
         {
-            NotificationService.sy().sy(StringResources.Get(1288282539), MessageSeverity.Info);
+            NotificationService.GetInstance().Show(StringResources.Get(1288282539), MessageSeverity.Info);
             Close();
             var od = new Microsoft.Win32.OpenFileDialog { Filter = StringResources.Get(1288282182), FilterIndex = 1, Multiselect = false };
 
@@ -64,29 +64,29 @@ namespace Downloader.Ui
                 if (await UpdateManager.InstallFromPackageAsync(_product.zm(), _isAlternate, p_nme))
                 {
                     Logger.Info(StringResources.Get(1288282295) + _product.ProductName + StringResources.Get(1288283993), StringResources.Get(1288282154), 120);
-                    NotificationService.sy().sy(_product.ProductName + StringResources.Get(1288284024), MessageSeverity.Success);
+                    NotificationService.GetInstance().Show(_product.ProductName + StringResources.Get(1288284024), MessageSeverity.Success);
                 }
                 else
                 {
                     Logger.Error(StringResources.Get(1288282295) + _product.ProductName + StringResources.Get(1288283931), StringResources.Get(1288282154), 125);
-                    NotificationService.sy().sy(StringResources.Get(1288283914) + _product.ProductName + StringResources.Get(1288279758), MessageSeverity.Error);
+                    NotificationService.GetInstance().Show(StringResources.Get(1288283914) + _product.ProductName + StringResources.Get(1288279758), MessageSeverity.Error);
                 }
             }
         }
 
         private async void NA_Download_Update_Click(object sender, RoutedEventArgs e)
         {
-            NotificationService.sy().sy(StringResources.Get(1288283955), MessageSeverity.Info);
+            NotificationService.GetInstance().Show(StringResources.Get(1288283955), MessageSeverity.Info);
             Close();
             if (await UpdateManager.InstallAsync(_product.zm(), _isAlternate))
             {
                 Logger.Info(StringResources.Get(1288284119) + _product.ProductName + StringResources.Get(1288283993), StringResources.Get(1288282154), 87);
-                NotificationService.sy().sy(_product.ProductName + StringResources.Get(1288284024), MessageSeverity.Success);
+                NotificationService.GetInstance().Show(_product.ProductName + StringResources.Get(1288284024), MessageSeverity.Success);
             }
             else
             {
                 Logger.Error(StringResources.Get(1288284119) + _product.ProductName + StringResources.Get(1288283931), StringResources.Get(1288282154), 92);
-                NotificationService.sy().sy(StringResources.Get(1288283914) + _product.ProductName + StringResources.Get(1288279758), MessageSeverity.Error);
+                NotificationService.GetInstance().Show(StringResources.Get(1288283914) + _product.ProductName + StringResources.Get(1288279758), MessageSeverity.Error);
             }
         }
     }

@@ -79,12 +79,12 @@ namespace Downloader.Ui
 
             if (string.IsNullOrEmpty(Email) || string.IsNullOrEmpty(Password))
             {
-                NotificationService.sy().sy(StringResources.Get(1288285787), MessageSeverity.Info);
+                NotificationService.GetInstance().Show(StringResources.Get(1288285787), MessageSeverity.Info);
                 return;
             }
             if (!IsAgreementChecked)
             {
-                NotificationService.sy().sy(StringResources.Get(1288285806), MessageSeverity.Info);
+                NotificationService.GetInstance().Show(StringResources.Get(1288285806), MessageSeverity.Info);
                 return;
             }
 
@@ -96,20 +96,20 @@ namespace Downloader.Ui
 
                 if (loginResult != null)
                 {
-                    NotificationService.sy().sy(StringResources.Get(1288285697), MessageSeverity.Success);
+                    NotificationService.GetInstance().Show(StringResources.Get(1288285697), MessageSeverity.Success);
                     await Task.Delay(1000);
 
                     UserSession.aan(loginResult.aiz, Email, Password, mcode);
                 }
                 else
                 {
-                    NotificationService.sy().sy(StringResources.Get(1288285736), MessageSeverity.Error);
+                    NotificationService.GetInstance().Show(StringResources.Get(1288285736), MessageSeverity.Error);
                     ResetForm();
                 }
             }
             catch (Exception ex)
             {
-                NotificationService.sy().sy(ex.Message ?? string.Empty, MessageSeverity.Error);
+                NotificationService.GetInstance().Show(ex.Message ?? string.Empty, MessageSeverity.Error);
             }
             finally
             {

@@ -53,13 +53,13 @@ public static partial class UpdateManager
         catch (OperationCanceledException)
         {
             logger.sn("Installation was cancelled by the user");
-            NotificationService.sy().sy("Installation cancelled", MessageSeverity.Info, null);
+            NotificationService.GetInstance().Show("Installation cancelled", MessageSeverity.Info, null);
             return false;
         }
         catch (Exception ex)
         {
             logger.sm("Installation failed: " + ex.Message, ex);
-            NotificationService.sy().sy("Installation failed: " + ex.Message, MessageSeverity.Error, null);
+            NotificationService.GetInstance().Show("Installation failed: " + ex.Message, MessageSeverity.Error, null);
             return false;
         }
         finally
@@ -175,13 +175,13 @@ public static partial class UpdateManager
         if (string.IsNullOrEmpty(logger.ajt() ? logger.ajv().zo() : logger.ajv().zr()))
         {
             logger.sm(StringResources.Get(1288278795), null);
-            NotificationService.sy().sy(StringResources.Get(1288279004), MessageSeverity.Error, null);
+            NotificationService.GetInstance().Show(StringResources.Get(1288279004), MessageSeverity.Error, null);
             return false;
         }
         if (string.IsNullOrEmpty(remote))
         {
             logger.sm(StringResources.Get(1288279022), null);
-            NotificationService.sy().sy(StringResources.Get(1288278927), MessageSeverity.Error, null);
+            NotificationService.GetInstance().Show(StringResources.Get(1288278927), MessageSeverity.Error, null);
             return false;
         }
         logger.sn(StringResources.Get(1288278957));
@@ -312,13 +312,13 @@ public static partial class UpdateManager
         catch (OperationCanceledException)
         {
             logger.sn("Installation was cancelled by the user");
-            NotificationService.sy().sy(StringResources.Get(1288278891), MessageSeverity.Info, null);
+            NotificationService.GetInstance().Show(StringResources.Get(1288278891), MessageSeverity.Info, null);
             return false;
         }
         catch (Exception ex)
         {
             logger.sm("Failed to install JalteLix package: " + ex.Message, ex);
-            NotificationService.sy().sy("Failed to install JalteLix package: " + ex.Message, MessageSeverity.Error, null);
+            NotificationService.GetInstance().Show("Failed to install JalteLix package: " + ex.Message, MessageSeverity.Error, null);
             return false;
         }
         finally

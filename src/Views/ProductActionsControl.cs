@@ -77,11 +77,11 @@ public sealed partial class ProductActionsControl : UserControl
 
         if (await UpdateManager.UninstallAsync(GetProduct()!.ProductId, isConfirmed))
         {
-            NotificationService.sy().sy(StringResources.Get(1288283856), MessageSeverity.Success, null);
+            NotificationService.GetInstance().Show(StringResources.Get(1288283856), MessageSeverity.Success, null);
         }
         else
         {
-            NotificationService.sy().sy(StringResources.Get(1288283883), MessageSeverity.Error, null);
+            NotificationService.GetInstance().Show(StringResources.Get(1288283883), MessageSeverity.Error, null);
         }
     }
 }

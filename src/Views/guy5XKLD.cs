@@ -21,7 +21,7 @@ public sealed partial class UpdateWindow : Window
 
     private async void OnDownloadClick(object sender, RoutedEventArgs e)
     {
-        NotificationService.sy().sy(StringResources.Get(1288288581), MessageSeverity.Info, null);
+        NotificationService.GetInstance().Show(StringResources.Get(1288288581), MessageSeverity.Info, null);
         string installerPath = MachineIdentity.sg();
         Close();
 

@@ -16,6 +16,6 @@ public sealed partial class SupportControl : UserControl
     {
         Logger.Info(StringResources.Get(1288289109), StringResources.Get(1288289038), 21);
         UpdateManager.fs();
-        NotificationService.sy().sy(StringResources.Get(1288289251), MessageSeverity.Info, null);
+        NotificationService.GetInstance().Show(StringResources.Get(1288289251), MessageSeverity.Info, null);
     }
 }

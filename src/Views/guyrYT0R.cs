@@ -40,7 +40,7 @@ public sealed partial class ProductDetailsWindow : Window
         string url = _is2020 ? _gameData.akq() : _gameData.zq();
         if (string.IsNullOrEmpty(url))
         {
-            NotificationService.sy().sy(StringResources.Get(1288283193), MessageSeverity.Error, null);
+            NotificationService.GetInstance().Show(StringResources.Get(1288283193), MessageSeverity.Error, null);
             return;
         }
 
@@ -49,7 +49,7 @@ public sealed partial class ProductDetailsWindow : Window
 
     private async void OnImportClick(object sender, RoutedEventArgs e)
     {
-        NotificationService.sy().sy(StringResources.Get(1288283464), MessageSeverity.Info, null);
+        NotificationService.GetInstance().Show(StringResources.Get(1288283464), MessageSeverity.Info, null);
         Close();
 
         var dialog = new OpenFileDialog
@@ -70,29 +70,29 @@ public sealed partial class ProductDetailsWindow : Window
         if (await UpdateManager.InstallFromPackageAsync(_gameData.zm(), _is2020, fileName))
         {
             Logger.Info(StringResources.Get(1288283541) + _gameData.ProductName + StringResources.Get(1288283993), StringResources.Get(1288283401), 92);
-            NotificationService.sy().sy(_gameData.ProductName + StringResources.Get(1288283581), MessageSeverity.Success, null);
+            NotificationService.GetInstance().Show(_gameData.ProductName + StringResources.Get(1288283581), MessageSeverity.Success, null);
         }
         else
         {
             Logger.Error(StringResources.Get(1288283541) + _gameData.ProductName + StringResources.Get(1288283931), StringResources.Get(1288283401), 97);
-            NotificationService.sy().sy(StringResources.Get(1288283230) + _gameData.ProductName + StringResources.Get(1288279758), MessageSeverity.Error, null);
+            NotificationService.GetInstance().Show(StringResources.Get(1288283230) + _gameData.ProductName + StringResources.Get(1288279758), MessageSeverity.Error, null);
         }
     }
 
     private async void OnActionClick(object sender, RoutedEventArgs e)
     {
-        NotificationService.sy().sy(StringResources.Get(1288283206), MessageSeverity.Info, null);
+        NotificationService.GetInstance().Show(StringResources.Get(1288283206), MessageSeverity.Info, null);
         Close();
 
         if (await UpdateManager.UpdateAsync(_gameData.zm(), _is2020))
         {
             Logger.Info(StringResources.Get(1288283248) + _gameData.ProductName + StringResources.Get(1288283993), StringResources.Get(1288283401), 116);
-            NotificationService.sy().sy(_gameData.ProductName + StringResources.Get(1288283581), MessageSeverity.Success, null);
+            NotificationService.GetInstance().Show(_gameData.ProductName + StringResources.Get(1288283581), MessageSeverity.Success, null);
         }
         else
         {
             Logger.Error(StringResources.Get(1288283248) + _gameData.ProductName + StringResources.Get(1288283931), StringResources.Get(1288283401), 121);
-            NotificationService.sy().sy(StringResources.Get(1288283230) + _gameData.ProductName + StringResources.Get(1288279758), MessageSeverity.Error, null);
+            NotificationService.GetInstance().Show(StringResources.Get(1288283230) + _gameData.ProductName + StringResources.Get(1288279758), MessageSeverity.Error, null);
         }
     }
 }

@@ -114,8 +114,8 @@ public class AccountTests
     {
         var messages = CaptureNotifications();
 
-        NotificationService.sy().sy("Saved", MessageSeverity.Success);
-        NotificationService.sy().sy("Failed", MessageSeverity.Error, TimeSpan.FromSeconds(5.0));
+        NotificationService.GetInstance().Show("Saved", MessageSeverity.Success);
+        NotificationService.GetInstance().Show("Failed", MessageSeverity.Error, TimeSpan.FromSeconds(5.0));
 
         Assert.Equal(new[] { "Saved", "Failed" }, messages.Select(m => m.Message));
         Assert.Equal(TimeSpan.FromSeconds(3.0), messages[0].Duration);

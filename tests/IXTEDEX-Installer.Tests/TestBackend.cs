@@ -30,7 +30,7 @@ public static class TestSteps
     public static List<StatusMessage> CaptureNotifications()
     {
         var messages = new List<StatusMessage>();
-        NotificationService.sy().sy(message => { lock (messages) messages.Add(message); });
+        NotificationService.GetInstance().Subscribe(message => { lock (messages) messages.Add(message); });
         return messages;
     }
 

@@ -6,17 +6,17 @@ public sealed class NotificationService
     private static readonly NotificationService instance = new NotificationService();
     private Action<StatusMessage>? subscribers;
 
-    public static NotificationService sy()
+    public static NotificationService GetInstance()
     {
         return instance;
     }
 
-    public void sy(Action<StatusMessage> subscriber)
+    public void Subscribe(Action<StatusMessage> subscriber)
     {
         subscribers += subscriber;
     }
 
-    public void sy(string message, MessageSeverity severity, TimeSpan? duration = null)
+    public void Show(string message, MessageSeverity severity, TimeSpan? duration = null)
     {
         StatusMessage status = new StatusMessage { Message = message, Severity = severity };
         if (duration.HasValue)

@@ -154,7 +154,7 @@ public sealed partial class SimConnectManager
         bool registered = status == RegistrationStatusOption.IXTEDEX_C919X_USER_REGISTRATION_STATUS_OPTION_SUCCESS;
         if (registered && registrationStatus != status)
         {
-            NotificationService.sy().sy("The simulator confirmed the C919X registration.", MessageSeverity.Success);
+            NotificationService.GetInstance().Show("The simulator confirmed the C919X registration.", MessageSeverity.Success);
         }
         registrationStatus = status;
         statusText = status.ToString();

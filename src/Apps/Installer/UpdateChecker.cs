@@ -25,7 +25,7 @@ public sealed partial class UpdateChecker
         {
             Logger.Error("Error during CustomerApp check-in: " + ex.Message, "CustomerAppCheckIn", 40);
         }
-        NotificationService.sy().sy("CustomerApp is required to continue. Please install it via the button in the Version Control Center.", MessageSeverity.Error, TimeSpan.FromSeconds(5.0));
+        NotificationService.GetInstance().Show("CustomerApp is required to continue. Please install it via the button in the Version Control Center.", MessageSeverity.Error, TimeSpan.FromSeconds(5.0));
         await Task.Delay(10000);
         Application.Current.Dispatcher.Invoke(() => Application.Current.Shutdown());
     }

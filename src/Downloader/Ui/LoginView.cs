@@ -27,7 +27,7 @@ public sealed partial class LoginView : UserControl
 		loginViewModel.Email = UserSession.Email;
 		PasswordInput.Password = PasswordCodec.uj(UserSession.aap());
 		loginViewModel.IsAgreementChecked = true;
-		NotificationService.sy().sy(StringResources.Get(1288282705), MessageSeverity.Info);
+		NotificationService.GetInstance().Show(StringResources.Get(1288282705), MessageSeverity.Info);
 		await Task.Delay(2000);
 		loginViewModel.LoginCommand.Execute(null);
 	}

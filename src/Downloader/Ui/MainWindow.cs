@@ -17,7 +17,7 @@ public sealed partial class MainWindow : Window
 		InitializeComponent();
 		viewModel = new global::MainViewModel();
 		base.DataContext = viewModel;
-		NotificationService.sy().sy(OnStatusMessage);
+		NotificationService.GetInstance().Subscribe(OnStatusMessage);
 		viewModel.PropertyChanged += OnViewModelPropertyChanged;
 		AnimateContent();
 	}
