@@ -91,7 +91,7 @@ namespace Downloader.Ui
             IsLoginButtonEnabled = false;
             try
             {
-                var mcode = NativeMethods.zy();
+                var mcode = NativeMethods.GetMachineCode();
                 var loginResult = await RemoteApi.oh(Email, Password, mcode);
 
                 if (loginResult != null)
@@ -99,7 +99,7 @@ namespace Downloader.Ui
                     NotificationService.GetInstance().Show(StringResources.Get(1288285697), MessageSeverity.Success);
                     await Task.Delay(1000);
 
-                    UserSession.aan(loginResult.aiz, Email, Password, mcode);
+                    UserSession.SignIn(loginResult.Token, Email, Password, mcode);
                 }
                 else
                 {

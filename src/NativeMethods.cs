@@ -16,7 +16,7 @@ public static class NativeMethods
     public static extern int GetSimulatorAuthentication(int code);
 
     // The machine code
-    public static string zy()
+    public static string GetMachineCode()
     {
         StringBuilder buffer = new StringBuilder(64);
         GetMachineCode(buffer, buffer.Capacity);

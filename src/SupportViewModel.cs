@@ -34,7 +34,7 @@ namespace Downloader.Ui
 
         private void NA_OnLogout(object e)
         {
-            UserSession.alb();
+            UserSession.SignOut();
         }
 
         public event PropertyChangedEventHandler PropertyChanged;

@@ -18,7 +18,7 @@ public static class UserSession
     private static string? _encodedPassword;
     private static string? _machineCode;
 
-    private static readonly string MachineId = NativeMethods.zy();
+    private static readonly string MachineId = NativeMethods.GetMachineCode();
 
     public static string? Email
     {
@@ -34,7 +34,7 @@ public static class UserSession
     public static string? Token => _token;
 
     // Stores the signed-in session and saves it, with the password encoded
-    public static void aan(string token, string email, string password, string machineCode)
+    public static void SignIn(string token, string email, string password, string machineCode)
     {
         _token = token;
         _email = email;
@@ -46,14 +46,14 @@ public static class UserSession
     }
 
     // Whether the saved session can sign in again on this machine
-    public static bool ala() => !string.IsNullOrEmpty(_email) && !string.IsNullOrEmpty(_encodedPassword) && _machineCode == MachineId;
+    public static bool CanSignInAgain() => !string.IsNullOrEmpty(_email) && !string.IsNullOrEmpty(_encodedPassword) && _machineCode == MachineId;
 
-    public static string? aap() => _encodedPassword;
+    public static string? GetEncodedPassword() => _encodedPassword;
 
-    public static string GetPassword() => PasswordCodec.uj(_encodedPassword);
+    public static string GetPassword() => PasswordCodec.Decode(_encodedPassword);
 
     // Signs out and clears what was saved
-    public static void alb()
+    public static void SignOut()
     {
         _token = null;
         _email = null;
@@ -63,7 +63,7 @@ public static class UserSession
         SessionChanged?.Invoke();
     }
 
-    public static void LoadLibrary()
+    public static void Load()
     {
         if (File.Exists(SessionFile))
         {

@@ -9,7 +9,7 @@ public static partial class AccountStartupChecker
     private static string backendStatus;
     private static bool isCompatible = false;
     private static string lastMessage = string.Empty;
-    private static readonly string machineId = NativeMethods.zy();
+    private static readonly string machineId = NativeMethods.GetMachineCode();
     private static readonly string configFileName = "WingmanHome.json";
 
     public static async Task LoadBackendConfig()

@@ -61,5 +61,5 @@ public sealed class Record
 public sealed class LoginResult
 {
     [JsonPropertyName("token")]
-    public string? aiz { get; set; }
+    public string? Token { get; set; }
 }

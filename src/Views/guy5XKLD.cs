@@ -22,7 +22,7 @@ public sealed partial class UpdateWindow : Window
     private async void OnDownloadClick(object sender, RoutedEventArgs e)
     {
         NotificationService.GetInstance().Show(StringResources.Get(1288288581), MessageSeverity.Info, null);
-        string installerPath = MachineIdentity.sg();
+        string installerPath = MachineIdentity.GetInstallerDownloadPath();
         Close();
 
         try

@@ -13,7 +13,7 @@ public sealed partial class MainViewModel : System.ComponentModel.INotifyPropert
         // Load the shared services before creating the views
         Logger.Open();
         UpdateManager.LoadLibrary();
-        UserSession.LoadLibrary();
+        UserSession.Load();
         AccountStartupChecker.LoadLibrary();
         ProductCatalog.LoadLibrary();
 

@@ -11,7 +11,7 @@ public class AccountTests
     [Fact]
     public async Task LoginCommand_WithRightPassword_StoresTheSessionWithoutThePlainPassword()
     {
-        UserSession.alb();
+        UserSession.SignOut();
         var messages = CaptureNotifications();
         int changes = 0;
         UserSession.SessionChanged += () => changes++;
@@ -33,7 +33,7 @@ public class AccountTests
     [InlineData("pilot@example.com", "wrong-password", true, MessageSeverity.Error)]
     public async Task LoginCommand_RefusesAndDoesNotSignIn(string email, string password, bool agreed, MessageSeverity expected)
     {
-        UserSession.alb();
+        UserSession.SignOut();
         var messages = CaptureNotifications();
         LoginViewModel form = Form(email, password, agreed);
 
@@ -54,14 +54,14 @@ public class AccountTests
     {
         await SignInAsync("pilot@example.com", "pilot-password");
         string saved = File.ReadAllText(SessionFile);
-        UserSession.alb();
+        UserSession.SignOut();
         File.WriteAllText(SessionFile, saved);
 
-        UserSession.LoadLibrary();
+        UserSession.Load();
 
-        Assert.True(UserSession.ala());
+        Assert.True(UserSession.CanSignInAgain());
         Assert.Equal("pilot@example.com", UserSession.Email);
-        Assert.Equal("pilot-password", PasswordCodec.uj(UserSession.aap()));
+        Assert.Equal("pilot-password", PasswordCodec.Decode(UserSession.GetEncodedPassword()));
         Assert.Equal("pilot-password", UserSession.GetPassword());
     }
 
@@ -76,7 +76,7 @@ public class AccountTests
 
         Assert.True(changed);
         Assert.Null(UserSession.Token);
-        Assert.False(UserSession.ala());
+        Assert.False(UserSession.CanSignInAgain());
         Assert.False(File.Exists(SessionFile));
     }
 

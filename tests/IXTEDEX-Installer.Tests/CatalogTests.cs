@@ -29,7 +29,7 @@ public class CatalogTests
         var page = new ProductViewModel(2);
         Assert.Equal("NOT PURCHASED", page.Button2020L.Content);
 
-        TestBackend.Server.RecordPurchase("captain@example.com", NativeMethods.zy(), 2, (int)ProductKind.PURCHASE_PERSONAL);
+        TestBackend.Server.RecordPurchase("captain@example.com", NativeMethods.GetMachineCode(), 2, (int)ProductKind.PURCHASE_PERSONAL);
         await ProductCatalog.InitializeAsync();
         Assert.Equal("INSTALL", page.Button2020L.Content);
         Assert.Equal(string.Empty, page.Button2020R.Content);

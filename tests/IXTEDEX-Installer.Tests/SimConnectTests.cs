@@ -29,6 +29,6 @@ public class SimConnectTests
         aircraft.RequestClientData(Area.Registration, Area.Registration, Area.Registration, SIMCONNECT_CLIENT_DATA_PERIOD.ONCE, SIMCONNECT_CLIENT_DATA_REQUEST_FLAG.DEFAULT, 0, 0, 0);
         aircraft.ReceiveMessage();
         Assert.Equal("pilot@example.com", sent.GetType().GetField("Email").GetValue(sent));
-        Assert.Equal(NativeMethods.zy(), sent.GetType().GetField("MachineCode").GetValue(sent));
+        Assert.Equal(NativeMethods.GetMachineCode(), sent.GetType().GetField("MachineCode").GetValue(sent));
     }
 }

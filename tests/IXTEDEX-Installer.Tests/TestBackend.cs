@@ -23,8 +23,8 @@ public static class TestSteps
 {
     public static async Task SignInAsync(string email, string password)
     {
-        LoginResult result = await RemoteApi.oh(email, password, NativeMethods.zy());
-        UserSession.aan(result.aiz, email, password, NativeMethods.zy());
+        LoginResult result = await RemoteApi.oh(email, password, NativeMethods.GetMachineCode());
+        UserSession.SignIn(result.Token, email, password, NativeMethods.GetMachineCode());
     }
 
     public static List<StatusMessage> CaptureNotifications()

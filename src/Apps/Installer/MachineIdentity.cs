@@ -20,7 +20,7 @@ public static class MachineIdentity
     }
 
     // Where the downloaded installer is saved
-    public static string sg()
+    public static string GetInstallerDownloadPath()
     {
         return Path.Combine(Path.GetTempPath(), "IXTEDEX-Installer-Setup.exe");
     }

@@ -10,7 +10,7 @@ public static class PasswordCodec
         return Convert.ToBase64String(aes.EncryptCbc(Encoding.UTF8.GetBytes(password), TextByteTables.SecondTextBytes.AsSpan(0, 16)));
     }
 
-    public static string uj(string encoded)
+    public static string Decode(string encoded)
     {
         using Aes aes = CreateAes();
         return Encoding.UTF8.GetString(aes.DecryptCbc(Convert.FromBase64String(encoded), TextByteTables.SecondTextBytes.AsSpan(0, 16)));

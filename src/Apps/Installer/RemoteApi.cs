@@ -46,7 +46,7 @@ public static class RemoteApi
         {
             return new List<InstalledProductInfo>();
         }
-        using HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Get, Api("/api/products/machine?machineCode=" + Uri.EscapeDataString(NativeMethods.zy())));
+        using HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Get, Api("/api/products/machine?machineCode=" + Uri.EscapeDataString(NativeMethods.GetMachineCode())));
         request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", UserSession.Token);
         using HttpResponseMessage response = await client.SendAsync(request);
         response.EnsureSuccessStatusCode();

@@ -114,7 +114,7 @@ public sealed partial class SimConnectManager
             RegistrationData data = new RegistrationData
             {
                 Email = UserSession.Email ?? string.Empty,
-                MachineCode = NativeMethods.zy(),
+                MachineCode = NativeMethods.GetMachineCode(),
                 Kind = (int)(productData?.GetProductKind() ?? ProductKind.NONE)
             };
             simConnect.SetClientData(DataId.IXTEDEX_C919X_USER_REGISTRATION_DATA_ID, DataDefinitionId.IXTEDEX_C919X_USER_REGISTRATION_DATA_DEFINITION, SIMCONNECT_CLIENT_DATA_SET_FLAG.DEFAULT, 0, data);

@@ -46,7 +46,7 @@ public sealed partial class InstallerApp : Application
 	[STAThread]
 	public static void Main()
 	{
-		if (!StartupGuard.sr())
+		if (!StartupGuard.IsFirstInstance())
 		{
 			return;
 		}

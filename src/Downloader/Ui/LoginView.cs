@@ -20,12 +20,12 @@ public sealed partial class LoginView : UserControl
 	{
 		LoginViewModel loginViewModel = base.DataContext as LoginViewModel;
 		loginViewModel?.ClearPasswordAction = PasswordInput.Clear;
-		if (loginViewModel == null || !UserSession.ala())
+		if (loginViewModel == null || !UserSession.CanSignInAgain())
 		{
 			return;
 		}
 		loginViewModel.Email = UserSession.Email;
-		PasswordInput.Password = PasswordCodec.uj(UserSession.aap());
+		PasswordInput.Password = PasswordCodec.Decode(UserSession.GetEncodedPassword());
 		loginViewModel.IsAgreementChecked = true;
 		NotificationService.GetInstance().Show(StringResources.Get(1288282705), MessageSeverity.Info);
 		await Task.Delay(2000);
