@@ -92,7 +92,7 @@ namespace Downloader.Ui
             try
             {
                 var mcode = NativeMethods.GetMachineCode();
-                var loginResult = await RemoteApi.oh(Email, Password, mcode);
+                var loginResult = await RemoteApi.LoginAsync(Email, Password, mcode);
 
                 if (loginResult != null)
                 {

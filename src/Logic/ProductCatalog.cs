@@ -86,7 +86,7 @@ public static partial class ProductCatalog
         product.SetContentUrls(is2020, contentUrl + "manifest.json", contentUrl + "package.zip");
         try
         {
-            Record manifest = await RemoteApi.oh(contentUrl + "manifest.json");
+            Record manifest = await RemoteApi.GetManifestAsync(contentUrl + "manifest.json");
             product.SetLatestVersion(is2020, manifest.version);
         }
         catch (HttpRequestException ex)

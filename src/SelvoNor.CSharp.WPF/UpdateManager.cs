@@ -265,7 +265,7 @@ public static partial class UpdateManager
                 string downloadUrl = baseUrl + fileToDownload.local_path.Replace('\\', '/');
                 string downloadFolderPath = Path.Combine(targetDirectory, fileToDownload.local_path);
                 Directory.CreateDirectory(Path.GetDirectoryName(downloadFolderPath));
-                await RemoteApi.oh(downloadUrl, downloadFolderPath, (long current, long total, string speed) =>
+                await RemoteApi.DownloadFileAsync(downloadUrl, downloadFolderPath, (long current, long total, string speed) =>
                 {
                     DownloadProgress.Instance.UpdateDownloadStatus($"{FileName} ({FilesDone}/{FileCount})", BytesDone + current, BytesDone + total, speed);
                 }, cancellationSource.Token);
@@ -334,7 +334,7 @@ public static partial class UpdateManager
     {
         try
         {
-            Record val = await RemoteApi.oh(logger.ajt() ? logger.ajv().zo() : logger.ajv().zr());
+            Record val = await RemoteApi.GetManifestAsync(logger.ajt() ? logger.ajv().zo() : logger.ajv().zr());
             return val.version;
         }
         catch (Exception ex)
@@ -443,14 +443,14 @@ public static partial class UpdateManager
         try
         {
             logger.sn(StringResources.Get(1288280719));
-            Record manifest = await RemoteApi.oh(logger.ajt() ? logger.ajv().zo() : logger.ajv().zr());
+            Record manifest = await RemoteApi.GetManifestAsync(logger.ajt() ? logger.ajv().zo() : logger.ajv().zr());
             logger.sn(StringResources.Get(1288280746) + manifest.version);
             string tempPath = Path.Combine(Path.GetTempPath(), "InstallerTemp");
             Directory.CreateDirectory(tempPath);
             string tempFilePath = Path.Combine(tempPath, $"{logger.ajv().ProductName}{StringResources.Get(1288275456)}{DateTime.Now:yyyyMMdd_HHmmss}.zip");
             string remote = logger.ajt() ? logger.ajv().ako() : logger.ajv().zp();
             logger.sn("Downloading latest JalteLix version from path: " + remote);
-            await RemoteApi.oh(remote, tempFilePath, cancellationSource.Token);
+            await RemoteApi.DownloadFileAsync(remote, tempFilePath, cancellationSource.Token);
             logger.sn("Latest JalteLix version downloaded to temporary file path: " + Path.GetFileName(tempFilePath));
             return tempFilePath;
         }
@@ -472,7 +472,7 @@ public static partial class UpdateManager
         try
         {
             logger.sn(StringResources.Get(1288281547));
-            Record manifest = await RemoteApi.oh(logger.ajt() ? logger.ajv().zo() : logger.ajv().zr());
+            Record manifest = await RemoteApi.GetManifestAsync(logger.ajt() ? logger.ajv().zo() : logger.ajv().zr());
             logger.sn(StringResources.Get(1288280746) + manifest.version);
             if (!manifest.allow_partial_update)
             {

@@ -27,7 +27,7 @@ public sealed partial class UpdateWindow : Window
 
         try
         {
-            await RemoteApi.oh(installerUrl, installerPath, CancellationToken.None);
+            await RemoteApi.DownloadFileAsync(installerUrl, installerPath, CancellationToken.None);
         }
         catch (Exception ex)
         {

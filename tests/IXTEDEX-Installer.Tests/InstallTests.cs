@@ -33,7 +33,7 @@ public class InstallTests
     {
         ProductData product = await LoadProductAsync();
 
-        Record manifest = await RemoteApi.oh(product.zo());
+        Record manifest = await RemoteApi.GetManifestAsync(product.zo());
 
         Assert.Equal("1.2.0", manifest.version);
         Assert.True(manifest.allow_partial_update);
@@ -45,7 +45,7 @@ public class InstallTests
 
         string package = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".zip");
         var reports = new List<(long Current, long Total)>();
-        await RemoteApi.oh(product.ako(), package, (current, total, speed) => reports.Add((current, total)), CancellationToken.None);
+        await RemoteApi.DownloadFileAsync(product.ako(), package, (current, total, speed) => reports.Add((current, total)), CancellationToken.None);
         Assert.Equal(new FileInfo(package).Length, reports[^1].Current);
         Assert.Equal(reports[^1].Total, reports[^1].Current);
         Assert.True(UpdateManager.ajm(package));
@@ -53,7 +53,7 @@ public class InstallTests
 
         DownloadInfo layout = manifest.content.First(f => f.local_path == "layout.json");
         string loose = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
-        await RemoteApi.oh(UpdateManager.fr(product.ako()) + layout.local_path, loose, CancellationToken.None);
+        await RemoteApi.DownloadFileAsync(UpdateManager.fr(product.ako()) + layout.local_path, loose, CancellationToken.None);
         Assert.Equal(File.ReadAllText(Path.Combine(ContentFolder, "layout.json")), File.ReadAllText(loose));
         Assert.False(UpdateManager.ajm(loose));
     }

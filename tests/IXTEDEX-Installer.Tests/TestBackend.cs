@@ -23,7 +23,7 @@ public static class TestSteps
 {
     public static async Task SignInAsync(string email, string password)
     {
-        LoginResult result = await RemoteApi.oh(email, password, NativeMethods.GetMachineCode());
+        LoginResult result = await RemoteApi.LoginAsync(email, password, NativeMethods.GetMachineCode());
         UserSession.SignIn(result.Token, email, password, NativeMethods.GetMachineCode());
     }
 

@@ -17,7 +17,7 @@ public static class RemoteApi
     private static string Api(string route) => MachineIdentity.GetBaseAddress() + route;
 
     // Signs in; null when the server refuses
-    public static async Task<LoginResult?> oh(string email, string password, string machineCode)
+    public static async Task<LoginResult?> LoginAsync(string email, string password, string machineCode)
     {
         using HttpResponseMessage response = await client.PostAsJsonAsync(Api("/api/auth/login"), new { email, password, machineCode });
         if (response.StatusCode == HttpStatusCode.Unauthorized)
@@ -54,13 +54,13 @@ public static class RemoteApi
     }
 
     // Reads a manifest
-    public static Task<Record?> oh(string url) => client.GetFromJsonAsync<Record>(url);
+    public static Task<Record?> GetManifestAsync(string url) => client.GetFromJsonAsync<Record>(url);
 
     // Downloads a file
-    public static Task oh(string url, string path, CancellationToken token) => oh(url, path, null, token);
+    public static Task DownloadFileAsync(string url, string path, CancellationToken token) => DownloadFileAsync(url, path, null, token);
 
     // Downloads a file, reporting (bytes so far, total bytes, speed)
-    public static async Task oh(string url, string path, Action<long, long, string>? progress, CancellationToken token)
+    public static async Task DownloadFileAsync(string url, string path, Action<long, long, string>? progress, CancellationToken token)
     {
         using HttpResponseMessage response = await client.GetAsync(url, HttpCompletionOption.ResponseHeadersRead, token);
         response.EnsureSuccessStatusCode();

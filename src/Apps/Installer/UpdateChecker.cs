@@ -49,7 +49,7 @@ public sealed partial class UpdateChecker
         try
         {
             string installerUrl = MachineIdentity.GetBaseAddress() + "/installer/";
-            Record manifest = await RemoteApi.oh(installerUrl + "manifest.json");
+            Record manifest = await RemoteApi.GetManifestAsync(installerUrl + "manifest.json");
             if (RegexPatterns.IsNewerVersion(manifest.version, typeof(UpdateChecker).Assembly.GetName().Version.ToString()))
             {
                 Application.Current.Dispatcher.Invoke(() => new UpdateWindow(manifest.version, installerUrl + "files/" + manifest.content[0].local_path).Show());
