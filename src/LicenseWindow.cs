@@ -20,7 +20,7 @@ namespace Downloader.Ui
         {
             InitializeComponent();
             _isAlternate = isAlternate;
-            _product = ProductCatalog.mt(productId);
+            _product = ProductCatalog.GetProduct(productId);
             NA_UpdateUI();
         }
 
@@ -29,13 +29,13 @@ namespace Downloader.Ui
             ProductNameText.Text = StringResources.Get(1288284158) + _product.ProductName;
             if (_isAlternate)
             {
-                if (_product.akr()) CheckButton.IsEnabled = false;
+                if (_product.IsInstalling2020()) CheckButton.IsEnabled = false;
             }
             else
             {
-                if (_product.aks()) CheckButton.IsEnabled = false;
+                if (_product.IsInstalling2024()) CheckButton.IsEnabled = false;
             }
-            LicenseInfoText.Text = StringResources.Get(1288284145) + _product.zx();
+            LicenseInfoText.Text = StringResources.Get(1288284145) + _product.GetDescription();
         }
 
         private void NA_Close_Click(object sender, RoutedEventArgs e)
@@ -45,7 +45,7 @@ namespace Downloader.Ui
 
         private void NA_Share_Click(object sender, RoutedEventArgs e)
         {
-            string link = _isAlternate ? _product.akq() : _product.zq();
+            string link = _product.GetWebsite();
             if (string.IsNullOrEmpty(link)) { NotificationService.GetInstance().Show(StringResources.Get(1288284055), MessageSeverity.Error); return; }
             Process.Start(new ProcessStartInfo(link) { UseShellExecute = true });
         }
@@ -61,7 +61,7 @@ namespace Downloader.Ui
                 var p_nme = od.FileName;
                 Logger.Info(StringResources.Get(1288282132) + p_nme, StringResources.Get(1288282154), 113);
 
-                if (await UpdateManager.InstallFromPackageAsync(_product.zm(), _isAlternate, p_nme))
+                if (await UpdateManager.InstallFromPackageAsync(_product.GetId(), _isAlternate, p_nme))
                 {
                     Logger.Info(StringResources.Get(1288282295) + _product.ProductName + StringResources.Get(1288283993), StringResources.Get(1288282154), 120);
                     NotificationService.GetInstance().Show(_product.ProductName + StringResources.Get(1288284024), MessageSeverity.Success);
@@ -78,7 +78,7 @@ namespace Downloader.Ui
         {
             NotificationService.GetInstance().Show(StringResources.Get(1288283955), MessageSeverity.Info);
             Close();
-            if (await UpdateManager.InstallAsync(_product.zm(), _isAlternate))
+            if (await UpdateManager.InstallAsync(_product.GetId(), _isAlternate))
             {
                 Logger.Info(StringResources.Get(1288284119) + _product.ProductName + StringResources.Get(1288283993), StringResources.Get(1288282154), 87);
                 NotificationService.GetInstance().Show(_product.ProductName + StringResources.Get(1288284024), MessageSeverity.Success);

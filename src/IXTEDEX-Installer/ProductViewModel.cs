@@ -348,21 +348,21 @@ public sealed partial class ProductViewModel : INotifyPropertyChanged
 
     private void LoadProductData()
     {
-        ProductData data = ProductCatalog.mt(this.ProductId);
+        ProductData data = ProductCatalog.GetProduct(this.ProductId);
         if (data != null)
         {
             this.ProductName = data.ProductName;
-            this.DownloadUrl2020 = data.ako();
-            this.DownloadUrl2024 = data.zp();
-            this.InstalledVersion2020 = data.zs();
-            this.InstalledVersion2024 = data.zt();
+            this.DownloadUrl2020 = data.GetDownloadUrl2020();
+            this.DownloadUrl2024 = data.GetDownloadUrl2024();
+            this.InstalledVersion2020 = data.GetInstalledVersion2020();
+            this.InstalledVersion2024 = data.GetInstalledVersion2024();
             this.ChangeLog = data.ChangeLog;
             this.LogTitle = data.GetServerVersionInfoText();
-            this.InstalledPath2020 = data.zv();
-            this.InstalledPath2024 = data.zw();
+            this.InstalledPath2020 = data.GetInstalledPath2020();
+            this.InstalledPath2024 = data.GetInstalledPath2024();
             this.AccessType = data.GetProductKind();
-            this.IsInstalling2020 = data.akr();
-            this.IsInstalling2024 = data.aks();
+            this.IsInstalling2020 = data.IsInstalling2020();
+            this.IsInstalling2024 = data.IsInstalling2024();
             this.IsAvailable2020 = data.IsAvailable(true);
             this.IsAvailable2024 = data.IsAvailable(false);
             this.IsProductInstalled2020 = data.IsInstalled(true);

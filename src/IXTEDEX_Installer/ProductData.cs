@@ -72,7 +72,7 @@ public sealed class ProductData
         }
     }
 
-    public int zm()
+    public int GetId()
     {
         return this.productId;
     }
@@ -82,7 +82,7 @@ public sealed class ProductData
         this.productId = value;
     }
 
-    public string zx()
+    public string GetDescription()
     {
         return this.description;
     }
@@ -248,12 +248,7 @@ public sealed class ProductData
         this.website = value;
     }
 
-    public string akq()
-    {
-        return this.website;
-    }
-
-    public string zq()
+    public string GetWebsite()
     {
         return this.website;
     }
@@ -272,22 +267,22 @@ public sealed class ProductData
         }
     }
 
-    public string zo()
+    public string GetManifestUrl2020()
     {
         return this.manifestUrl2020;
     }
 
-    public string zr()
+    public string GetManifestUrl2024()
     {
         return this.manifestUrl2024;
     }
 
-    public string ako()
+    public string GetDownloadUrl2020()
     {
         return this.downloadUrl2020;
     }
 
-    public string zp()
+    public string GetDownloadUrl2024()
     {
         return this.downloadUrl2024;
     }
@@ -330,22 +325,22 @@ public sealed class ProductData
         return is2020 ? this.isProductInstalled2020 : this.isProductInstalled2024;
     }
 
-    public string zs()
+    public string GetInstalledVersion2020()
     {
         return this.installedVersion2020;
     }
 
-    public string zt()
+    public string GetInstalledVersion2024()
     {
         return this.installedVersion2024;
     }
 
-    public string zv()
+    public string GetInstalledPath2020()
     {
         return this.installedPath2020;
     }
 
-    public string zw()
+    public string GetInstalledPath2024()
     {
         return this.installedPath2024;
     }
@@ -367,12 +362,12 @@ public sealed class ProductData
         }
     }
 
-    public bool akr()
+    public bool IsInstalling2020()
     {
         return this.isInstalling2020;
     }
 
-    public bool aks()
+    public bool IsInstalling2024()
     {
         return this.isInstalling2024;
     }

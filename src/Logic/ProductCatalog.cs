@@ -24,24 +24,24 @@ public static partial class ProductCatalog
         catalogChanged?.Invoke();
     }
 
-    public static ProductData mt(int productId)
+    public static ProductData GetProduct(int productId)
     {
-        return ProductInfoList.FirstOrDefault(p => p.zm() == productId);
+        return ProductInfoList.FirstOrDefault(p => p.GetId() == productId);
     }
 
     // Records an install of the product in that simulator's folder
-    public static void mt(int productId, string version, string folder, bool is2020)
+    public static void RecordInstall(int productId, string version, string folder, bool is2020)
     {
         SetRecord(productId, is2020, version, folder);
     }
 
     // Records an uninstall
-    public static void mt(int productId, bool is2020)
+    public static void RecordUninstall(int productId, bool is2020)
     {
         SetRecord(productId, is2020, null, null);
     }
 
-    public static void LoadLibrary()
+    public static void LoadInstalledRecords()
     {
         InstalledRecords = File.Exists(RecordsFile)
             ? JsonSerializer.Deserialize<List<InstalledProductInfo>>(File.ReadAllText(RecordsFile))
@@ -52,7 +52,7 @@ public static partial class ProductCatalog
     {
         foreach (var record in InstalledRecords)
         {
-            var product = mt(record.ProductId);
+            var product = GetProduct(record.ProductId);
             if (product == null)
             {
                 product = new ProductData { ProductName = record.ProductName };
@@ -82,7 +82,7 @@ public static partial class ProductCatalog
 
     private static async Task LoadLatestVersionAsync(ProductData product, bool is2020)
     {
-        string contentUrl = $"{ContentDownloadServer}/content/{product.zm()}/{(is2020 ? 2020 : 2024)}/";
+        string contentUrl = $"{ContentDownloadServer}/content/{product.GetId()}/{(is2020 ? 2020 : 2024)}/";
         product.SetContentUrls(is2020, contentUrl + "manifest.json", contentUrl + "package.zip");
         try
         {
@@ -101,7 +101,7 @@ public static partial class ProductCatalog
         var record = InstalledRecords.FirstOrDefault(r => r.ProductId == productId);
         if (record == null)
         {
-            record = new InstalledProductInfo { ProductId = productId, ProductName = mt(productId)?.ProductName };
+            record = new InstalledProductInfo { ProductId = productId, ProductName = GetProduct(productId)?.ProductName };
             InstalledRecords.Add(record);
         }
 
@@ -118,7 +118,7 @@ public static partial class ProductCatalog
             record.InstalledPath2024 = folder;
         }
 
-        mt(productId)?.SetInstalled(is2020, version, folder);
+        GetProduct(productId)?.SetInstalled(is2020, version, folder);
         Directory.CreateDirectory(MachineIdentity.DataFolder);
         File.WriteAllText(RecordsFile, JsonSerializer.Serialize(InstalledRecords));
         NotifyCatalogChanged();

@@ -171,8 +171,8 @@ public static partial class UpdateManager
 
     private static async Task<bool> ValidateAsync(StatusLogger logger)
     {
-        string remote = logger.ajt() ? logger.ajv().ako() : logger.ajv().zp();
-        if (string.IsNullOrEmpty(logger.ajt() ? logger.ajv().zo() : logger.ajv().zr()))
+        string remote = logger.ajt() ? logger.ajv().GetDownloadUrl2020() : logger.ajv().GetDownloadUrl2024();
+        if (string.IsNullOrEmpty(logger.ajt() ? logger.ajv().GetManifestUrl2020() : logger.ajv().GetManifestUrl2024()))
         {
             logger.sm(StringResources.Get(1288278795), null);
             NotificationService.GetInstance().Show(StringResources.Get(1288279004), MessageSeverity.Error, null);
@@ -211,7 +211,7 @@ public static partial class UpdateManager
                 DownloadProgress.Instance.SetVisibility(false);
             }
             string version = Silent ? ajn(PackagePath) : await GetLatestVersionAsync(logger);
-            ProductCatalog.mt(logger.ajv().zm(), version, PackageName, logger.ajt());
+            ProductCatalog.RecordInstall(logger.ajv().GetId(), version, PackageName, logger.ajt());
             logger.sn(StringResources.Get(1288281669) + version);
             return true;
         }
@@ -334,7 +334,7 @@ public static partial class UpdateManager
     {
         try
         {
-            Record val = await RemoteApi.GetManifestAsync(logger.ajt() ? logger.ajv().zo() : logger.ajv().zr());
+            Record val = await RemoteApi.GetManifestAsync(logger.ajt() ? logger.ajv().GetManifestUrl2020() : logger.ajv().GetManifestUrl2024());
             return val.version;
         }
         catch (Exception ex)
@@ -418,16 +418,16 @@ public static partial class UpdateManager
                 logger.sm(StringResources.Get(1288281773), null);
                 return false;
             }
-            string SourceDirectory = Verbose ? logger.ajv().zv() : logger.ajv().zw();
+            string SourceDirectory = Verbose ? logger.ajv().GetInstalledPath2020() : logger.ajv().GetInstalledPath2024();
             if (!DirectoryCleaner.aaa(SourceDirectory))
             {
                 logger.so(StringResources.Get(1288281429) + SourceDirectory + StringResources.Get(1288281450));
-                ProductCatalog.mt(Timeout, Verbose);
+                ProductCatalog.RecordUninstall(Timeout, Verbose);
                 return true;
             }
             logger.sn(StringResources.Get(1288281354) + SourceDirectory);
             await Task.Run(() => Directory.Delete(SourceDirectory, true));
-            ProductCatalog.mt(Timeout, Verbose);
+            ProductCatalog.RecordUninstall(Timeout, Verbose);
             logger.ajw();
             return true;
         }
@@ -443,12 +443,12 @@ public static partial class UpdateManager
         try
         {
             logger.sn(StringResources.Get(1288280719));
-            Record manifest = await RemoteApi.GetManifestAsync(logger.ajt() ? logger.ajv().zo() : logger.ajv().zr());
+            Record manifest = await RemoteApi.GetManifestAsync(logger.ajt() ? logger.ajv().GetManifestUrl2020() : logger.ajv().GetManifestUrl2024());
             logger.sn(StringResources.Get(1288280746) + manifest.version);
             string tempPath = Path.Combine(Path.GetTempPath(), "InstallerTemp");
             Directory.CreateDirectory(tempPath);
             string tempFilePath = Path.Combine(tempPath, $"{logger.ajv().ProductName}{StringResources.Get(1288275456)}{DateTime.Now:yyyyMMdd_HHmmss}.zip");
-            string remote = logger.ajt() ? logger.ajv().ako() : logger.ajv().zp();
+            string remote = logger.ajt() ? logger.ajv().GetDownloadUrl2020() : logger.ajv().GetDownloadUrl2024();
             logger.sn("Downloading latest JalteLix version from path: " + remote);
             await RemoteApi.DownloadFileAsync(remote, tempFilePath, cancellationSource.Token);
             logger.sn("Latest JalteLix version downloaded to temporary file path: " + Path.GetFileName(tempFilePath));
@@ -472,14 +472,14 @@ public static partial class UpdateManager
         try
         {
             logger.sn(StringResources.Get(1288281547));
-            Record manifest = await RemoteApi.GetManifestAsync(logger.ajt() ? logger.ajv().zo() : logger.ajv().zr());
+            Record manifest = await RemoteApi.GetManifestAsync(logger.ajt() ? logger.ajv().GetManifestUrl2020() : logger.ajv().GetManifestUrl2024());
             logger.sn(StringResources.Get(1288280746) + manifest.version);
             if (!manifest.allow_partial_update)
             {
                 logger.sm(StringResources.Get(1288281576), null);
                 return false;
             }
-            string installDirectory = logger.ajt() ? logger.ajv().zv() : logger.ajv().zw();
+            string installDirectory = logger.ajt() ? logger.ajv().GetInstalledPath2020() : logger.ajv().GetInstalledPath2024();
             if (string.IsNullOrEmpty(installDirectory) || !Directory.Exists(installDirectory))
             {
                 logger.sm(StringResources.Get(1288281525), null);
@@ -488,14 +488,14 @@ public static partial class UpdateManager
             tempDirectory = Path.Combine(Path.GetTempPath(), "InstallerTemp", $"{StringResources.Get(1288281202)}{DateTime.Now:yyyyMMdd_HHmmss}");
             Directory.CreateDirectory(tempDirectory);
             logger.sn(StringResources.Get(1288281188) + tempDirectory);
-            string remote = logger.ajt() ? logger.ajv().ako() : logger.ajv().zp();
+            string remote = logger.ajt() ? logger.ajv().GetDownloadUrl2020() : logger.ajv().GetDownloadUrl2024();
             string baseUrl = fr(remote);
             logger.sn(StringResources.Get(1288281088) + baseUrl);
             List<DownloadInfo> trimmedList = await GetChangedFilesAsync(logger, manifest, installDirectory);
             if (trimmedList.Count == 0)
             {
                 logger.sn("Skipping download. No changes detected");
-                ProductCatalog.mt(logger.ajv().zm(), manifest.version, installDirectory, logger.ajt());
+                ProductCatalog.RecordInstall(logger.ajv().GetId(), manifest.version, installDirectory, logger.ajt());
                 logger.sn("Updated local version to: " + manifest.version);
                 return true;
             }
@@ -504,7 +504,7 @@ public static partial class UpdateManager
                 StringResources.Get(1288275644), 400);
             await DownloadFilesAsync(logger, trimmedList, baseUrl, tempDirectory);
             await CopyFilesAsync(logger, trimmedList, tempDirectory, installDirectory);
-            ProductCatalog.mt(logger.ajv().zm(), manifest.version, installDirectory, logger.ajt());
+            ProductCatalog.RecordInstall(logger.ajv().GetId(), manifest.version, installDirectory, logger.ajt());
             logger.sn("Updated local version to: " + manifest.version);
             return true;
         }

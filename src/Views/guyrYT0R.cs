@@ -18,16 +18,16 @@ public sealed partial class ProductDetailsWindow : Window
     {
         InitializeComponent();
         _is2020 = is2020;
-        _gameData = ProductCatalog.mt(productId);
+        _gameData = ProductCatalog.GetProduct(productId);
         UpdateTexts();
     }
 
     private void UpdateTexts()
     {
         productNameText.Text = StringResources.Get(1288283233) + _gameData.ProductName;
-        string version = _is2020 ? _gameData.zs() : _gameData.zt();
+        string version = _is2020 ? _gameData.GetInstalledVersion2020() : _gameData.GetInstalledVersion2024();
         statusText.Text = StringResources.Get(1288283155) + (version ?? StringResources.Get(1288275671));
-        detailsText.Text = StringResources.Get(1288284145) + _gameData.zx();
+        detailsText.Text = StringResources.Get(1288284145) + _gameData.GetDescription();
     }
 
     private void OnCloseClick(object sender, RoutedEventArgs e)
@@ -37,7 +37,7 @@ public sealed partial class ProductDetailsWindow : Window
 
     private void OnOpenLinkClick(object sender, RoutedEventArgs e)
     {
-        string url = _is2020 ? _gameData.akq() : _gameData.zq();
+        string url = _gameData.GetWebsite();
         if (string.IsNullOrEmpty(url))
         {
             NotificationService.GetInstance().Show(StringResources.Get(1288283193), MessageSeverity.Error, null);
@@ -67,7 +67,7 @@ public sealed partial class ProductDetailsWindow : Window
         string fileName = dialog.FileName;
         Logger.Info(StringResources.Get(1288283501) + fileName, StringResources.Get(1288283401), 85);
 
-        if (await UpdateManager.InstallFromPackageAsync(_gameData.zm(), _is2020, fileName))
+        if (await UpdateManager.InstallFromPackageAsync(_gameData.GetId(), _is2020, fileName))
         {
             Logger.Info(StringResources.Get(1288283541) + _gameData.ProductName + StringResources.Get(1288283993), StringResources.Get(1288283401), 92);
             NotificationService.GetInstance().Show(_gameData.ProductName + StringResources.Get(1288283581), MessageSeverity.Success, null);
@@ -84,7 +84,7 @@ public sealed partial class ProductDetailsWindow : Window
         NotificationService.GetInstance().Show(StringResources.Get(1288283206), MessageSeverity.Info, null);
         Close();
 
-        if (await UpdateManager.UpdateAsync(_gameData.zm(), _is2020))
+        if (await UpdateManager.UpdateAsync(_gameData.GetId(), _is2020))
         {
             Logger.Info(StringResources.Get(1288283248) + _gameData.ProductName + StringResources.Get(1288283993), StringResources.Get(1288283401), 116);
             NotificationService.GetInstance().Show(_gameData.ProductName + StringResources.Get(1288283581), MessageSeverity.Success, null);

@@ -15,7 +15,7 @@ public sealed partial class MainViewModel : System.ComponentModel.INotifyPropert
         UpdateManager.LoadLibrary();
         UserSession.Load();
         AccountStartupChecker.LoadLibrary();
-        ProductCatalog.LoadLibrary();
+        ProductCatalog.LoadInstalledRecords();
 
         _loginView = new LoginViewModel();
         _placeholderHost = new PlaceholderHost();

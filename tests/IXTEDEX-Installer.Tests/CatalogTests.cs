@@ -5,7 +5,7 @@ public class CatalogTests
 {
     private static async Task LoadCatalogAsync()
     {
-        ProductCatalog.LoadLibrary();
+        ProductCatalog.LoadInstalledRecords();
         await ProductCatalog.InitializeAsync();
         await ProductCatalog.GetLatestVersionAsync();
     }
@@ -15,16 +15,16 @@ public class CatalogTests
     {
         await SignInAsync("captain@example.com", "captain-password");
         await LoadCatalogAsync();
-        ProductCatalog.mt(2, true);
-        ProductCatalog.mt(2, false);
+        ProductCatalog.RecordUninstall(2, true);
+        ProductCatalog.RecordUninstall(2, false);
 
-        ProductData product = ProductCatalog.mt(2);
+        ProductData product = ProductCatalog.GetProduct(2);
         string content = TestBackend.Server.BaseAddress + "/content/2/";
         Assert.Equal("C919X", product.ProductName);
-        Assert.Contains("C919X", product.zx());
-        Assert.Equal(content + "2020/manifest.json", product.zo());
-        Assert.Equal(content + "2024/package.zip", product.zp());
-        Assert.StartsWith("https://", product.akq());
+        Assert.Contains("C919X", product.GetDescription());
+        Assert.Equal(content + "2020/manifest.json", product.GetManifestUrl2020());
+        Assert.Equal(content + "2024/package.zip", product.GetDownloadUrl2024());
+        Assert.StartsWith("https://", product.GetWebsite());
 
         var page = new ProductViewModel(2);
         Assert.Equal("NOT PURCHASED", page.Button2020L.Content);
@@ -34,12 +34,12 @@ public class CatalogTests
         Assert.Equal("INSTALL", page.Button2020L.Content);
         Assert.Equal(string.Empty, page.Button2020R.Content);
 
-        ProductCatalog.mt(2, "1.2.0", Path.Combine(Path.GetTempPath(), "c919x-2020"), true);
+        ProductCatalog.RecordInstall(2, "1.2.0", Path.Combine(Path.GetTempPath(), "c919x-2020"), true);
         Assert.Equal("INSTALLED", page.Button2020L.Content);
         Assert.Equal("UNINSTALL", page.Button2020R.Content);
         Assert.Equal("INSTALL", page.Button2024L.Content);
 
-        ProductCatalog.mt(2, "1.1.0", Path.Combine(Path.GetTempPath(), "c919x-2020"), true);
+        ProductCatalog.RecordInstall(2, "1.1.0", Path.Combine(Path.GetTempPath(), "c919x-2020"), true);
         Assert.Equal("UPDATE", page.Button2020L.Content);
 
         new SupportViewModel().LogoutCommand.Execute(null);
@@ -53,14 +53,14 @@ public class CatalogTests
     {
         await LoadCatalogAsync();
         string folder = Path.Combine(Path.GetTempPath(), "c919x-record");
-        ProductCatalog.mt(2, "1.0.3", folder, false);
-        ProductCatalog.mt(2).SetInstalled(false, null, null);
+        ProductCatalog.RecordInstall(2, "1.0.3", folder, false);
+        ProductCatalog.GetProduct(2).SetInstalled(false, null, null);
 
         await LoadCatalogAsync();
 
-        Assert.Equal("1.0.3", ProductCatalog.mt(2).zt());
-        Assert.Equal(folder, ProductCatalog.mt(2).zw());
-        ProductCatalog.mt(2, false);
+        Assert.Equal("1.0.3", ProductCatalog.GetProduct(2).GetInstalledVersion2024());
+        Assert.Equal(folder, ProductCatalog.GetProduct(2).GetInstalledPath2024());
+        ProductCatalog.RecordUninstall(2, false);
     }
 
     [Theory]

@@ -7,7 +7,7 @@ public class InstallTests
     private static async Task<ProductData> LoadProductAsync()
     {
         await ProductCatalog.GetLatestVersionAsync();
-        return ProductCatalog.mt(2);
+        return ProductCatalog.GetProduct(2);
     }
 
     [Fact]
@@ -16,14 +16,14 @@ public class InstallTests
         ProductData product = await LoadProductAsync();
         string folder = Directory.CreateTempSubdirectory("ixtedex-aircraft-c919x").FullName;
         File.WriteAllText(Path.Combine(folder, "layout.json"), "{}");
-        ProductCatalog.mt(2, "1.2.0", folder, false);
+        ProductCatalog.RecordInstall(2, "1.2.0", folder, false);
 
         Assert.True(await UpdateManager.UninstallAsync(2, false));
         Assert.False(Directory.Exists(folder));
         Assert.False(product.IsInstalled(false));
-        Assert.Null(product.zw());
+        Assert.Null(product.GetInstalledPath2024());
 
-        ProductCatalog.mt(2, "1.2.0", folder, false);
+        ProductCatalog.RecordInstall(2, "1.2.0", folder, false);
         Assert.True(await UpdateManager.UninstallAsync(2, false));
         Assert.False(product.IsInstalled(false));
     }
@@ -33,7 +33,7 @@ public class InstallTests
     {
         ProductData product = await LoadProductAsync();
 
-        Record manifest = await RemoteApi.GetManifestAsync(product.zo());
+        Record manifest = await RemoteApi.GetManifestAsync(product.GetManifestUrl2020());
 
         Assert.Equal("1.2.0", manifest.version);
         Assert.True(manifest.allow_partial_update);
@@ -45,7 +45,7 @@ public class InstallTests
 
         string package = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".zip");
         var reports = new List<(long Current, long Total)>();
-        await RemoteApi.DownloadFileAsync(product.ako(), package, (current, total, speed) => reports.Add((current, total)), CancellationToken.None);
+        await RemoteApi.DownloadFileAsync(product.GetDownloadUrl2020(), package, (current, total, speed) => reports.Add((current, total)), CancellationToken.None);
         Assert.Equal(new FileInfo(package).Length, reports[^1].Current);
         Assert.Equal(reports[^1].Total, reports[^1].Current);
         Assert.True(UpdateManager.ajm(package));
@@ -53,7 +53,7 @@ public class InstallTests
 
         DownloadInfo layout = manifest.content.First(f => f.local_path == "layout.json");
         string loose = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
-        await RemoteApi.DownloadFileAsync(UpdateManager.fr(product.ako()) + layout.local_path, loose, CancellationToken.None);
+        await RemoteApi.DownloadFileAsync(UpdateManager.fr(product.GetDownloadUrl2020()) + layout.local_path, loose, CancellationToken.None);
         Assert.Equal(File.ReadAllText(Path.Combine(ContentFolder, "layout.json")), File.ReadAllText(loose));
         Assert.False(UpdateManager.ajm(loose));
     }

@@ -167,7 +167,7 @@ public sealed partial class SimConnectManager
 
     private void OnCatalogChanged()
     {
-        productData = ProductCatalog.mt(2);
+        productData = ProductCatalog.GetProduct(2);
     }
 
     [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi, Pack = 1)]

@@ -23,7 +23,7 @@ public sealed class StatusLogger
 
     public ProductData ajv()
     {
-        return ProductCatalog.mt(productId);
+        return ProductCatalog.GetProduct(productId);
     }
 
     public void sn(string message)
