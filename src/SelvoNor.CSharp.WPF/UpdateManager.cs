@@ -26,8 +26,8 @@ public static partial class UpdateManager
         cancellationSource = new CancellationTokenSource();
         try
         {
-            logger.sm((string)null);
-            logger.sm(true);
+            logger.Start(null);
+            logger.SetRunning(true);
             bool valid = await ValidateAsync(logger);
             if (!valid)
             {
@@ -46,19 +46,19 @@ public static partial class UpdateManager
             bool installed = await InstallPackageAsync(logger, zipPath, installDirectory, false);
             if (installed)
             {
-                logger.ajw();
+                logger.Complete();
             }
             return installed;
         }
         catch (OperationCanceledException)
         {
-            logger.sn("Installation was cancelled by the user");
+            logger.Info("Installation was cancelled by the user");
             NotificationService.GetInstance().Show("Installation cancelled", MessageSeverity.Info, null);
             return false;
         }
         catch (Exception ex)
         {
-            logger.sm("Installation failed: " + ex.Message, ex);
+            logger.Error("Installation failed: " + ex.Message, ex);
             NotificationService.GetInstance().Show("Installation failed: " + ex.Message, MessageSeverity.Error, null);
             return false;
         }
@@ -68,7 +68,7 @@ public static partial class UpdateManager
             {
                 await DeletePackageFileAsync(zipPath);
             }
-            logger.sm(false);
+            logger.SetRunning(false);
             DownloadProgress.Instance.Finish();
             cancellationSource?.Dispose();
             cancellationSource = null;
@@ -80,14 +80,14 @@ public static partial class UpdateManager
         List<DownloadInfo> filesToDownload2 = new List<DownloadInfo>();
         try
         {
-            logger.sn(StringResources.Get(1288275088));
+            logger.Info(StringResources.Get(1288275088));
             foreach (DownloadInfo file in manifest.content)
             {
                 string localPath = Path.Combine(installRoot, file.local_path);
                 bool needsDownload = false;
                 if (!File.Exists(localPath))
                 {
-                    logger.sn("Local file missing: " + file.local_path);
+                    logger.Info("Local file missing: " + file.local_path);
                     needsDownload = true;
                 }
                 else
@@ -95,7 +95,7 @@ public static partial class UpdateManager
                     FileInfo localFileInfo = new FileInfo(localPath);
                     if (localFileInfo.Length != file.FileSize)
                     {
-                        logger.sn("File size mismatch: " + file.local_path + ", local file size: " + localFileInfo.Length + ", remote file size: " + file.FileSize + "");
+                        logger.Info("File size mismatch: " + file.local_path + ", local file size: " + localFileInfo.Length + ", remote file size: " + file.FileSize + "");
                         needsDownload = true;
                     }
                 }
@@ -104,32 +104,32 @@ public static partial class UpdateManager
                     filesToDownload2.Add(file);
                 }
             }
-            logger.sn($"Downloaded {filesToDownload2.Count} of {manifest.content.Count} files");
+            logger.Info($"Downloaded {filesToDownload2.Count} of {manifest.content.Count} files");
             return filesToDownload2;
         }
         catch (Exception ex)
         {
-            logger.sm(StringResources.Get(1288281066) + ex.Message, ex);
+            logger.Error(StringResources.Get(1288281066) + ex.Message, ex);
             throw;
         }
     }
 
     private static async Task<string> ResolveInstallDirectoryAsync(StatusLogger logger)
     {
-        bool item = logger.ajt() ? primaryRootCached : secondaryRootCached;
-        string text = logger.ajt() ? primaryRoot : secondaryRoot;
+        bool item = logger.Is2020() ? primaryRootCached : secondaryRootCached;
+        string text = logger.Is2020() ? primaryRoot : secondaryRoot;
         if (!item)
         {
-            logger.so("JalteLix root not cached, running discovery");
+            logger.Warning("JalteLix root not cached, running discovery");
             text = aji();
             if (string.IsNullOrEmpty(text))
             {
-                logger.sn("No installation found");
+                logger.Info("No installation found");
                 return null;
             }
         }
-        text = Path.Combine(text, logger.ajv().GetInstallPath());
-        logger.sn("JalteLix root found: " + text);
+        text = Path.Combine(text, logger.GetProduct().GetInstallPath());
+        logger.Info("JalteLix root found: " + text);
         return text;
     }
 
@@ -140,8 +140,8 @@ public static partial class UpdateManager
         cancellationSource = new CancellationTokenSource();
         try
         {
-            logger.sm("Fetching JalteLix package from path: " + Path.GetFileName(PackageName));
-            logger.sm(true);
+            logger.Start("Fetching JalteLix package from path: " + Path.GetFileName(PackageName));
+            logger.SetRunning(true);
             DownloadProgress.Instance.SetVisibility(true);
             string folderPath = await ResolveInstallDirectoryAsync(logger);
             if (string.IsNullOrEmpty(folderPath))
@@ -151,18 +151,18 @@ public static partial class UpdateManager
             bool installed = await InstallPackageAsync(logger, PackageName, folderPath, true);
             if (installed)
             {
-                logger.ajw();
+                logger.Complete();
             }
             return installed;
         }
         catch (Exception ex)
         {
-            logger.sm("Failed to install JalteLix package: " + ex.Message, ex);
+            logger.Error("Failed to install JalteLix package: " + ex.Message, ex);
             return false;
         }
         finally
         {
-            logger.sm(false);
+            logger.SetRunning(false);
             DownloadProgress.Instance.SetVisibility(false);
             cancellationSource?.Dispose();
             cancellationSource = null;
@@ -171,20 +171,20 @@ public static partial class UpdateManager
 
     private static async Task<bool> ValidateAsync(StatusLogger logger)
     {
-        string remote = logger.ajt() ? logger.ajv().GetDownloadUrl2020() : logger.ajv().GetDownloadUrl2024();
-        if (string.IsNullOrEmpty(logger.ajt() ? logger.ajv().GetManifestUrl2020() : logger.ajv().GetManifestUrl2024()))
+        string remote = logger.Is2020() ? logger.GetProduct().GetDownloadUrl2020() : logger.GetProduct().GetDownloadUrl2024();
+        if (string.IsNullOrEmpty(logger.Is2020() ? logger.GetProduct().GetManifestUrl2020() : logger.GetProduct().GetManifestUrl2024()))
         {
-            logger.sm(StringResources.Get(1288278795), null);
+            logger.Error(StringResources.Get(1288278795), null);
             NotificationService.GetInstance().Show(StringResources.Get(1288279004), MessageSeverity.Error, null);
             return false;
         }
         if (string.IsNullOrEmpty(remote))
         {
-            logger.sm(StringResources.Get(1288279022), null);
+            logger.Error(StringResources.Get(1288279022), null);
             NotificationService.GetInstance().Show(StringResources.Get(1288278927), MessageSeverity.Error, null);
             return false;
         }
-        logger.sn(StringResources.Get(1288278957));
+        logger.Info(StringResources.Get(1288278957));
         return true;
     }
 
@@ -192,27 +192,27 @@ public static partial class UpdateManager
     {
         try
         {
-            logger.sn(StringResources.Get(1288281898) + Path.GetFileName(PackagePath));
+            logger.Info(StringResources.Get(1288281898) + Path.GetFileName(PackagePath));
             if (!ajm(PackagePath))
             {
-                logger.sm(StringResources.Get(1288282057), null);
+                logger.Error(StringResources.Get(1288282057), null);
                 return false;
             }
             if (!Silent)
             {
                 DownloadProgress.Instance.SetVisibility(true);
             }
-            DownloadProgress.Instance.UpdateStatusText(StringResources.Get(1288280597) + logger.ajv().ProductName + StringResources.Get(1288277790));
-            logger.sn(StringResources.Get(1288281990) + PackageName);
+            DownloadProgress.Instance.UpdateStatusText(StringResources.Get(1288280597) + logger.GetProduct().ProductName + StringResources.Get(1288277790));
+            logger.Info(StringResources.Get(1288281990) + PackageName);
             await Task.Run(() => ZipFile.ExtractToDirectory(PackagePath, PackageName, true));
-            logger.sn(StringResources.Get(1288282032));
+            logger.Info(StringResources.Get(1288282032));
             if (!Silent)
             {
                 DownloadProgress.Instance.SetVisibility(false);
             }
             string version = Silent ? ajn(PackagePath) : await GetLatestVersionAsync(logger);
-            ProductCatalog.RecordInstall(logger.ajv().GetId(), version, PackageName, logger.ajt());
-            logger.sn(StringResources.Get(1288281669) + version);
+            ProductCatalog.RecordInstall(logger.GetProduct().GetId(), version, PackageName, logger.Is2020());
+            logger.Info(StringResources.Get(1288281669) + version);
             return true;
         }
         catch (Exception ex)
@@ -221,7 +221,7 @@ public static partial class UpdateManager
             {
                 DownloadProgress.Instance.SetVisibility(false);
             }
-            logger.sm(StringResources.Get(1288281618) + ex.Message, ex);
+            logger.Error(StringResources.Get(1288281618) + ex.Message, ex);
             if (Silent)
             {
                 MessageBox.Show("Installation failed: " + ex.Message, StringResources.Get(1288281800), MessageBoxButton.OK, MessageBoxImage.Error);
@@ -254,13 +254,13 @@ public static partial class UpdateManager
         long BytesDone = 0L;
         try
         {
-            logger.sn($"Calculating total download size for {FileCount} files");
+            logger.Info($"Calculating total download size for {FileCount} files");
             DownloadProgress.Instance.UpdateDownloadStatus(StringResources.Get(1288280491), 0L, totalDownloadSize, string.Empty);
             foreach (DownloadInfo fileToDownload in files)
             {
                 cancellationSource.Token.ThrowIfCancellationRequested();
                 FilesDone++;
-                logger.sn($"Downloading file {FilesDone}/{FileCount}: {fileToDownload.local_path}");
+                logger.Info($"Downloading file {FilesDone}/{FileCount}: {fileToDownload.local_path}");
                 string FileName = Path.GetFileName(fileToDownload.local_path);
                 string downloadUrl = baseUrl + fileToDownload.local_path.Replace('\\', '/');
                 string downloadFolderPath = Path.Combine(targetDirectory, fileToDownload.local_path);
@@ -272,18 +272,18 @@ public static partial class UpdateManager
                 BytesDone += fileToDownload.FileSize;
             }
             DownloadProgress.Instance.Hide();
-            logger.sn(StringResources.Get(1288280174));
+            logger.Info(StringResources.Get(1288280174));
         }
         catch (OperationCanceledException)
         {
             DownloadProgress.Instance.Hide();
-            logger.sn("Download operation was cancelled");
+            logger.Info("Download operation was cancelled");
             throw;
         }
         catch (Exception ex)
         {
             DownloadProgress.Instance.Hide();
-            logger.sm("Failed to download JalteLix package: " + ex.Message, ex);
+            logger.Error("Failed to download JalteLix package: " + ex.Message, ex);
             throw;
         }
     }
@@ -295,8 +295,8 @@ public static partial class UpdateManager
         cancellationSource = new CancellationTokenSource();
         try
         {
-            logger.sm((string)null);
-            logger.sm(true);
+            logger.Start(null);
+            logger.SetRunning(true);
             bool valid = await ValidateAsync(logger);
             if (!valid)
             {
@@ -305,25 +305,25 @@ public static partial class UpdateManager
             bool updated = await ApplyPartialUpdateAsync(logger);
             if (updated)
             {
-                logger.ajw();
+                logger.Complete();
             }
             return updated;
         }
         catch (OperationCanceledException)
         {
-            logger.sn("Installation was cancelled by the user");
+            logger.Info("Installation was cancelled by the user");
             NotificationService.GetInstance().Show(StringResources.Get(1288278891), MessageSeverity.Info, null);
             return false;
         }
         catch (Exception ex)
         {
-            logger.sm("Failed to install JalteLix package: " + ex.Message, ex);
+            logger.Error("Failed to install JalteLix package: " + ex.Message, ex);
             NotificationService.GetInstance().Show("Failed to install JalteLix package: " + ex.Message, MessageSeverity.Error, null);
             return false;
         }
         finally
         {
-            logger.sm(false);
+            logger.SetRunning(false);
             DownloadProgress.Instance.Finish();
             cancellationSource?.Dispose();
             cancellationSource = null;
@@ -334,12 +334,12 @@ public static partial class UpdateManager
     {
         try
         {
-            Record val = await RemoteApi.GetManifestAsync(logger.ajt() ? logger.ajv().GetManifestUrl2020() : logger.ajv().GetManifestUrl2024());
+            Record val = await RemoteApi.GetManifestAsync(logger.Is2020() ? logger.GetProduct().GetManifestUrl2020() : logger.GetProduct().GetManifestUrl2024());
             return val.version;
         }
         catch (Exception ex)
         {
-            logger.so(StringResources.Get(1288281878) + ex.Message);
+            logger.Warning(StringResources.Get(1288281878) + ex.Message);
             return StringResources.Get(1288275671);
         }
     }
@@ -372,7 +372,7 @@ public static partial class UpdateManager
         int copied = 0;
         try
         {
-            logger.sn($"{StringResources.Get(1288280970)}{fileCount}{StringResources.Get(1288281021)}");
+            logger.Info($"{StringResources.Get(1288280970)}{fileCount}{StringResources.Get(1288281021)}");
             DownloadProgress.Instance.SetVisibility(true);
             DownloadProgress.Instance.UpdateProgress(StringResources.Get(1288280651), fileCount, 0d);
             foreach (DownloadInfo file in files)
@@ -381,7 +381,7 @@ public static partial class UpdateManager
                 copied++;
                 string SourcePath = Path.Combine(sourceRoot, file.local_path);
                 string TargetPath = Path.Combine(targetRoot, file.local_path);
-                logger.sn($"{StringResources.Get(1288280681)}{copied}/{fileCount}: {file.local_path}");
+                logger.Info($"{StringResources.Get(1288280681)}{copied}/{fileCount}: {file.local_path}");
                 DownloadProgress.Instance.UpdateProgressText(copied - 1, StringResources.Get(1288280597) + Path.GetFileName(file.local_path) + StringResources.Get(1288277790));
                 Directory.CreateDirectory(Path.GetDirectoryName(TargetPath));
                 await Task.Run(() => File.Copy(SourcePath, TargetPath, true));
@@ -389,20 +389,20 @@ public static partial class UpdateManager
             }
             DownloadProgress.Instance.SetVisibility(false);
             DownloadProgress.Instance.Hide();
-            logger.sn(StringResources.Get(1288280624));
+            logger.Info(StringResources.Get(1288280624));
         }
         catch (OperationCanceledException)
         {
             DownloadProgress.Instance.SetVisibility(false);
             DownloadProgress.Instance.Hide();
-            logger.sn(StringResources.Get(1288280780));
+            logger.Info(StringResources.Get(1288280780));
             throw;
         }
         catch (Exception ex)
         {
             DownloadProgress.Instance.SetVisibility(false);
             DownloadProgress.Instance.Hide();
-            logger.sm(StringResources.Get(1288280810) + ex.Message, ex);
+            logger.Error(StringResources.Get(1288280810) + ex.Message, ex);
             throw;
         }
     }
@@ -412,28 +412,28 @@ public static partial class UpdateManager
         StatusLogger logger = new StatusLogger(Timeout, Verbose, StringResources.Get(1288281789));
         try
         {
-            logger.sm((string)null);
-            if (logger.ajv() == null)
+            logger.Start(null);
+            if (logger.GetProduct() == null)
             {
-                logger.sm(StringResources.Get(1288281773), null);
+                logger.Error(StringResources.Get(1288281773), null);
                 return false;
             }
-            string SourceDirectory = Verbose ? logger.ajv().GetInstalledPath2020() : logger.ajv().GetInstalledPath2024();
+            string SourceDirectory = Verbose ? logger.GetProduct().GetInstalledPath2020() : logger.GetProduct().GetInstalledPath2024();
             if (!DirectoryCleaner.aaa(SourceDirectory))
             {
-                logger.so(StringResources.Get(1288281429) + SourceDirectory + StringResources.Get(1288281450));
+                logger.Warning(StringResources.Get(1288281429) + SourceDirectory + StringResources.Get(1288281450));
                 ProductCatalog.RecordUninstall(Timeout, Verbose);
                 return true;
             }
-            logger.sn(StringResources.Get(1288281354) + SourceDirectory);
+            logger.Info(StringResources.Get(1288281354) + SourceDirectory);
             await Task.Run(() => Directory.Delete(SourceDirectory, true));
             ProductCatalog.RecordUninstall(Timeout, Verbose);
-            logger.ajw();
+            logger.Complete();
             return true;
         }
         catch (Exception ex)
         {
-            logger.sm(StringResources.Get(1288281378) + ex.Message, ex);
+            logger.Error(StringResources.Get(1288281378) + ex.Message, ex);
             return false;
         }
     }
@@ -442,26 +442,26 @@ public static partial class UpdateManager
     {
         try
         {
-            logger.sn(StringResources.Get(1288280719));
-            Record manifest = await RemoteApi.GetManifestAsync(logger.ajt() ? logger.ajv().GetManifestUrl2020() : logger.ajv().GetManifestUrl2024());
-            logger.sn(StringResources.Get(1288280746) + manifest.version);
+            logger.Info(StringResources.Get(1288280719));
+            Record manifest = await RemoteApi.GetManifestAsync(logger.Is2020() ? logger.GetProduct().GetManifestUrl2020() : logger.GetProduct().GetManifestUrl2024());
+            logger.Info(StringResources.Get(1288280746) + manifest.version);
             string tempPath = Path.Combine(Path.GetTempPath(), "InstallerTemp");
             Directory.CreateDirectory(tempPath);
-            string tempFilePath = Path.Combine(tempPath, $"{logger.ajv().ProductName}{StringResources.Get(1288275456)}{DateTime.Now:yyyyMMdd_HHmmss}.zip");
-            string remote = logger.ajt() ? logger.ajv().GetDownloadUrl2020() : logger.ajv().GetDownloadUrl2024();
-            logger.sn("Downloading latest JalteLix version from path: " + remote);
+            string tempFilePath = Path.Combine(tempPath, $"{logger.GetProduct().ProductName}{StringResources.Get(1288275456)}{DateTime.Now:yyyyMMdd_HHmmss}.zip");
+            string remote = logger.Is2020() ? logger.GetProduct().GetDownloadUrl2020() : logger.GetProduct().GetDownloadUrl2024();
+            logger.Info("Downloading latest JalteLix version from path: " + remote);
             await RemoteApi.DownloadFileAsync(remote, tempFilePath, cancellationSource.Token);
-            logger.sn("Latest JalteLix version downloaded to temporary file path: " + Path.GetFileName(tempFilePath));
+            logger.Info("Latest JalteLix version downloaded to temporary file path: " + Path.GetFileName(tempFilePath));
             return tempFilePath;
         }
         catch (OperationCanceledException)
         {
-            logger.sn("JalteLix package download was cancelled");
+            logger.Info("JalteLix package download was cancelled");
             throw;
         }
         catch (Exception ex)
         {
-            logger.sm("Failed to download JalteLix package: " + ex.Message, ex);
+            logger.Error("Failed to download JalteLix package: " + ex.Message, ex);
             throw;
         }
     }
@@ -471,32 +471,32 @@ public static partial class UpdateManager
         string tempDirectory = null;
         try
         {
-            logger.sn(StringResources.Get(1288281547));
-            Record manifest = await RemoteApi.GetManifestAsync(logger.ajt() ? logger.ajv().GetManifestUrl2020() : logger.ajv().GetManifestUrl2024());
-            logger.sn(StringResources.Get(1288280746) + manifest.version);
+            logger.Info(StringResources.Get(1288281547));
+            Record manifest = await RemoteApi.GetManifestAsync(logger.Is2020() ? logger.GetProduct().GetManifestUrl2020() : logger.GetProduct().GetManifestUrl2024());
+            logger.Info(StringResources.Get(1288280746) + manifest.version);
             if (!manifest.allow_partial_update)
             {
-                logger.sm(StringResources.Get(1288281576), null);
+                logger.Error(StringResources.Get(1288281576), null);
                 return false;
             }
-            string installDirectory = logger.ajt() ? logger.ajv().GetInstalledPath2020() : logger.ajv().GetInstalledPath2024();
+            string installDirectory = logger.Is2020() ? logger.GetProduct().GetInstalledPath2020() : logger.GetProduct().GetInstalledPath2024();
             if (string.IsNullOrEmpty(installDirectory) || !Directory.Exists(installDirectory))
             {
-                logger.sm(StringResources.Get(1288281525), null);
+                logger.Error(StringResources.Get(1288281525), null);
                 return false;
             }
             tempDirectory = Path.Combine(Path.GetTempPath(), "InstallerTemp", $"{StringResources.Get(1288281202)}{DateTime.Now:yyyyMMdd_HHmmss}");
             Directory.CreateDirectory(tempDirectory);
-            logger.sn(StringResources.Get(1288281188) + tempDirectory);
-            string remote = logger.ajt() ? logger.ajv().GetDownloadUrl2020() : logger.ajv().GetDownloadUrl2024();
+            logger.Info(StringResources.Get(1288281188) + tempDirectory);
+            string remote = logger.Is2020() ? logger.GetProduct().GetDownloadUrl2020() : logger.GetProduct().GetDownloadUrl2024();
             string baseUrl = fr(remote);
-            logger.sn(StringResources.Get(1288281088) + baseUrl);
+            logger.Info(StringResources.Get(1288281088) + baseUrl);
             List<DownloadInfo> trimmedList = await GetChangedFilesAsync(logger, manifest, installDirectory);
             if (trimmedList.Count == 0)
             {
-                logger.sn("Skipping download. No changes detected");
-                ProductCatalog.RecordInstall(logger.ajv().GetId(), manifest.version, installDirectory, logger.ajt());
-                logger.sn("Updated local version to: " + manifest.version);
+                logger.Info("Skipping download. No changes detected");
+                ProductCatalog.RecordInstall(logger.GetProduct().GetId(), manifest.version, installDirectory, logger.Is2020());
+                logger.Info("Updated local version to: " + manifest.version);
                 return true;
             }
             Logger.Debug(
@@ -504,18 +504,18 @@ public static partial class UpdateManager
                 StringResources.Get(1288275644), 400);
             await DownloadFilesAsync(logger, trimmedList, baseUrl, tempDirectory);
             await CopyFilesAsync(logger, trimmedList, tempDirectory, installDirectory);
-            ProductCatalog.RecordInstall(logger.ajv().GetId(), manifest.version, installDirectory, logger.ajt());
-            logger.sn("Updated local version to: " + manifest.version);
+            ProductCatalog.RecordInstall(logger.GetProduct().GetId(), manifest.version, installDirectory, logger.Is2020());
+            logger.Info("Updated local version to: " + manifest.version);
             return true;
         }
         catch (OperationCanceledException)
         {
-            logger.sn("Installation was cancelled by the user");
+            logger.Info("Installation was cancelled by the user");
             throw;
         }
         catch (Exception ex)
         {
-            logger.sm("Failed to install JalteLix package: " + ex.Message, ex);
+            logger.Error("Failed to install JalteLix package: " + ex.Message, ex);
             throw;
         }
         finally

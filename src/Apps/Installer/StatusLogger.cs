@@ -16,47 +16,47 @@ public sealed class StatusLogger
 
     private string Prefix => $"{operation} of product {productId} for MSFS {(is2020 ? 2020 : 2024)}";
 
-    public bool ajt()
+    public bool Is2020()
     {
         return is2020;
     }
 
-    public ProductData ajv()
+    public ProductData GetProduct()
     {
         return ProductCatalog.GetProduct(productId);
     }
 
-    public void sn(string message)
+    public void Info(string message)
     {
         Logger.Info(Prefix + ": " + message, operation, 0);
     }
 
-    public void so(string message)
+    public void Warning(string message)
     {
         Logger.Warning(Prefix + ": " + message, operation, 0);
     }
 
-    public void sm(string message, Exception? exception)
+    public void Error(string message, Exception? exception)
     {
         Logger.Error(Prefix + ": " + message + (exception == null ? string.Empty : Environment.NewLine + exception), operation, 0);
     }
 
     // Starts the operation, with what it starts from (null for nothing)
-    public void sm(string? source)
+    public void Start(string? source)
     {
-        sn(source == null ? "started" : "started. " + source);
+        Info(source == null ? "started" : "started. " + source);
     }
 
     // Marks that product's operation in that simulator as running or done
-    public void sm(bool running)
+    public void SetRunning(bool running)
     {
-        ajv()?.SetInstallRunning(is2020, running);
+        GetProduct()?.SetInstallRunning(is2020, running);
         ProductCatalog.NotifyCatalogChanged();
     }
 
-    public void ajw()
+    public void Complete()
     {
-        sn("completed successfully");
+        Info("completed successfully");
         ProductCatalog.NotifyCatalogChanged();
     }
 }
