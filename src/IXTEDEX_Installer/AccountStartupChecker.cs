@@ -39,7 +39,7 @@ public static partial class AccountStartupChecker
     private static string ConfigFile => Path.Combine(MachineIdentity.DataFolder, configFileName);
 
     // Loads the backend config that the last check saved
-    public static void LoadLibrary()
+    public static void LoadSavedConfig()
     {
         if (File.Exists(ConfigFile))
         {

@@ -30,7 +30,7 @@ public static class DirectoryCleaner
 	}
 
 	// Whether the installed folder is there to delete
-	public static bool aaa(string directoryPath)
+	public static bool Exists(string directoryPath)
 	{
 		return !string.IsNullOrEmpty(directoryPath) && Directory.Exists(directoryPath);
 	}

@@ -18,9 +18,9 @@ public static partial class UpdateManager
     private static bool primaryRootCached = false;
     private static bool secondaryRootCached = false;
 
-    public static async Task<bool> InstallAsync(int Timeout, bool Verbose)
+    public static async Task<bool> InstallAsync(int productId, bool is2020)
     {
-        StatusLogger logger = new StatusLogger(Timeout, Verbose, StringResources.Get(1288281841));
+        StatusLogger logger = new StatusLogger(productId, is2020, StringResources.Get(1288281841));
         string zipPath = null;
         cancellationSource?.Dispose();
         cancellationSource = new CancellationTokenSource();
@@ -121,7 +121,7 @@ public static partial class UpdateManager
         if (!item)
         {
             logger.Warning("JalteLix root not cached, running discovery");
-            text = aji();
+            text = AskForCommunityFolder();
             if (string.IsNullOrEmpty(text))
             {
                 logger.Info("No installation found");
@@ -133,14 +133,14 @@ public static partial class UpdateManager
         return text;
     }
 
-    public static async Task<bool> InstallFromPackageAsync(int Timeout, bool Verbose, string PackageName)
+    public static async Task<bool> InstallFromPackageAsync(int productId, bool is2020, string packagePath)
     {
-        StatusLogger logger = new StatusLogger(Timeout, Verbose, StringResources.Get(1288275449));
+        StatusLogger logger = new StatusLogger(productId, is2020, StringResources.Get(1288275449));
         cancellationSource?.Dispose();
         cancellationSource = new CancellationTokenSource();
         try
         {
-            logger.Start("Fetching JalteLix package from path: " + Path.GetFileName(PackageName));
+            logger.Start("Fetching JalteLix package from path: " + Path.GetFileName(packagePath));
             logger.SetRunning(true);
             DownloadProgress.Instance.SetVisibility(true);
             string folderPath = await ResolveInstallDirectoryAsync(logger);
@@ -148,7 +148,7 @@ public static partial class UpdateManager
             {
                 return false;
             }
-            bool installed = await InstallPackageAsync(logger, PackageName, folderPath, true);
+            bool installed = await InstallPackageAsync(logger, packagePath, folderPath, true);
             if (installed)
             {
                 logger.Complete();
@@ -188,41 +188,41 @@ public static partial class UpdateManager
         return true;
     }
 
-    private static async Task<bool> InstallPackageAsync(StatusLogger logger, string PackagePath, string PackageName, bool Silent)
+    private static async Task<bool> InstallPackageAsync(StatusLogger logger, string packagePath, string installDirectory, bool silent)
     {
         try
         {
-            logger.Info(StringResources.Get(1288281898) + Path.GetFileName(PackagePath));
-            if (!ajm(PackagePath))
+            logger.Info(StringResources.Get(1288281898) + Path.GetFileName(packagePath));
+            if (!IsValidPackage(packagePath))
             {
                 logger.Error(StringResources.Get(1288282057), null);
                 return false;
             }
-            if (!Silent)
+            if (!silent)
             {
                 DownloadProgress.Instance.SetVisibility(true);
             }
             DownloadProgress.Instance.UpdateStatusText(StringResources.Get(1288280597) + logger.GetProduct().ProductName + StringResources.Get(1288277790));
-            logger.Info(StringResources.Get(1288281990) + PackageName);
-            await Task.Run(() => ZipFile.ExtractToDirectory(PackagePath, PackageName, true));
+            logger.Info(StringResources.Get(1288281990) + installDirectory);
+            await Task.Run(() => ZipFile.ExtractToDirectory(packagePath, installDirectory, true));
             logger.Info(StringResources.Get(1288282032));
-            if (!Silent)
+            if (!silent)
             {
                 DownloadProgress.Instance.SetVisibility(false);
             }
-            string version = Silent ? ajn(PackagePath) : await GetLatestVersionAsync(logger);
-            ProductCatalog.RecordInstall(logger.GetProduct().GetId(), version, PackageName, logger.Is2020());
+            string version = silent ? GetPackageVersion(packagePath) : await GetLatestVersionAsync(logger);
+            ProductCatalog.RecordInstall(logger.GetProduct().GetId(), version, installDirectory, logger.Is2020());
             logger.Info(StringResources.Get(1288281669) + version);
             return true;
         }
         catch (Exception ex)
         {
-            if (!Silent)
+            if (!silent)
             {
                 DownloadProgress.Instance.SetVisibility(false);
             }
             logger.Error(StringResources.Get(1288281618) + ex.Message, ex);
-            if (Silent)
+            if (silent)
             {
                 MessageBox.Show("Installation failed: " + ex.Message, StringResources.Get(1288281800), MessageBoxButton.OK, MessageBoxImage.Error);
             }
@@ -288,9 +288,9 @@ public static partial class UpdateManager
         }
     }
 
-    public static async Task<bool> UpdateAsync(int Timeout, bool Verbose)
+    public static async Task<bool> UpdateAsync(int productId, bool is2020)
     {
-        StatusLogger logger = new StatusLogger(Timeout, Verbose, StringResources.Get(1288278902));
+        StatusLogger logger = new StatusLogger(productId, is2020, StringResources.Get(1288278902));
         cancellationSource?.Dispose();
         cancellationSource = new CancellationTokenSource();
         try
@@ -407,9 +407,9 @@ public static partial class UpdateManager
         }
     }
 
-    public static async Task<bool> UninstallAsync(int Timeout, bool Verbose)
+    public static async Task<bool> UninstallAsync(int productId, bool is2020)
     {
-        StatusLogger logger = new StatusLogger(Timeout, Verbose, StringResources.Get(1288281789));
+        StatusLogger logger = new StatusLogger(productId, is2020, StringResources.Get(1288281789));
         try
         {
             logger.Start(null);
@@ -418,16 +418,16 @@ public static partial class UpdateManager
                 logger.Error(StringResources.Get(1288281773), null);
                 return false;
             }
-            string SourceDirectory = Verbose ? logger.GetProduct().GetInstalledPath2020() : logger.GetProduct().GetInstalledPath2024();
-            if (!DirectoryCleaner.aaa(SourceDirectory))
+            string SourceDirectory = is2020 ? logger.GetProduct().GetInstalledPath2020() : logger.GetProduct().GetInstalledPath2024();
+            if (!DirectoryCleaner.Exists(SourceDirectory))
             {
                 logger.Warning(StringResources.Get(1288281429) + SourceDirectory + StringResources.Get(1288281450));
-                ProductCatalog.RecordUninstall(Timeout, Verbose);
+                ProductCatalog.RecordUninstall(productId, is2020);
                 return true;
             }
             logger.Info(StringResources.Get(1288281354) + SourceDirectory);
             await Task.Run(() => Directory.Delete(SourceDirectory, true));
-            ProductCatalog.RecordUninstall(Timeout, Verbose);
+            ProductCatalog.RecordUninstall(productId, is2020);
             logger.Complete();
             return true;
         }
@@ -489,7 +489,7 @@ public static partial class UpdateManager
             Directory.CreateDirectory(tempDirectory);
             logger.Info(StringResources.Get(1288281188) + tempDirectory);
             string remote = logger.Is2020() ? logger.GetProduct().GetDownloadUrl2020() : logger.GetProduct().GetDownloadUrl2024();
-            string baseUrl = fr(remote);
+            string baseUrl = GetFilesBaseUrl(remote);
             logger.Info(StringResources.Get(1288281088) + baseUrl);
             List<DownloadInfo> trimmedList = await GetChangedFilesAsync(logger, manifest, installDirectory);
             if (trimmedList.Count == 0)
@@ -528,26 +528,26 @@ public static partial class UpdateManager
     }
 
     // Runs the installer's update check
-    public static Task fs()
+    public static Task CheckForUpdates()
     {
         return UpdateChecker.CheckForUpdatesAsync();
     }
 
     // The base URL of a package's loose files, for a partial update
-    public static string fr(string packageUrl)
+    public static string GetFilesBaseUrl(string packageUrl)
     {
         return packageUrl.Substring(0, packageUrl.LastIndexOf('/') + 1) + "files/";
     }
 
     // Asks the user for the simulator's Community folder
-    public static string aji()
+    public static string AskForCommunityFolder()
     {
         OpenFolderDialog dialog = new OpenFolderDialog { Title = "Select the simulator's Community folder" };
         return dialog.ShowDialog() == true ? dialog.FolderName : null;
     }
 
     // Finds the Community folders of MSFS 2020 and 2024 in their own settings
-    public static void LoadLibrary()
+    public static void LoadCommunityFolders()
     {
         primaryRoot = FindCommunityFolder("Microsoft.FlightSimulator_8wekyb3d8bbwe", "Microsoft Flight Simulator");
         secondaryRoot = FindCommunityFolder("Microsoft.Limitless_8wekyb3d8bbwe", "Microsoft Flight Simulator 2024");
@@ -574,7 +574,7 @@ public static partial class UpdateManager
     }
 
     // Whether a local package is a zip that can be extracted
-    public static bool ajm(string packagePath)
+    public static bool IsValidPackage(string packagePath)
     {
         try
         {
@@ -588,7 +588,7 @@ public static partial class UpdateManager
     }
 
     // The version in the package's file name
-    public static string ajn(string packagePath)
+    public static string GetPackageVersion(string packagePath)
     {
         return RegexPatterns.PackageVersion(Path.GetFileName(packagePath)) ?? StringResources.Get(1288275671);
     }

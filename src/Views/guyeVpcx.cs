@@ -15,7 +15,7 @@ public sealed partial class SupportControl : UserControl
     private void OnUpdateClick(object sender, RoutedEventArgs e)
     {
         Logger.Info(StringResources.Get(1288289109), StringResources.Get(1288289038), 21);
-        UpdateManager.fs();
+        UpdateManager.CheckForUpdates();
         NotificationService.GetInstance().Show(StringResources.Get(1288289251), MessageSeverity.Info, null);
     }
 }

@@ -12,9 +12,9 @@ public sealed partial class MainViewModel : System.ComponentModel.INotifyPropert
     {
         // Load the shared services before creating the views
         Logger.Open();
-        UpdateManager.LoadLibrary();
+        UpdateManager.LoadCommunityFolders();
         UserSession.Load();
-        AccountStartupChecker.LoadLibrary();
+        AccountStartupChecker.LoadSavedConfig();
         ProductCatalog.LoadInstalledRecords();
 
         _loginView = new LoginViewModel();

@@ -48,14 +48,14 @@ public class InstallTests
         await RemoteApi.DownloadFileAsync(product.GetDownloadUrl2020(), package, (current, total, speed) => reports.Add((current, total)), CancellationToken.None);
         Assert.Equal(new FileInfo(package).Length, reports[^1].Current);
         Assert.Equal(reports[^1].Total, reports[^1].Current);
-        Assert.True(UpdateManager.ajm(package));
+        Assert.True(UpdateManager.IsValidPackage(package));
         Assert.Equal(manifest.content.Count, ZipFile.OpenRead(package).Entries.Count);
 
         DownloadInfo layout = manifest.content.First(f => f.local_path == "layout.json");
         string loose = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
-        await RemoteApi.DownloadFileAsync(UpdateManager.fr(product.GetDownloadUrl2020()) + layout.local_path, loose, CancellationToken.None);
+        await RemoteApi.DownloadFileAsync(UpdateManager.GetFilesBaseUrl(product.GetDownloadUrl2020()) + layout.local_path, loose, CancellationToken.None);
         Assert.Equal(File.ReadAllText(Path.Combine(ContentFolder, "layout.json")), File.ReadAllText(loose));
-        Assert.False(UpdateManager.ajm(loose));
+        Assert.False(UpdateManager.IsValidPackage(loose));
     }
 
     [Theory]
@@ -63,6 +63,6 @@ public class InstallTests
     [InlineData("C919X-latest.zip", "Unknown")]
     public void PackageVersion_IsReadFromThePackagesFileName(string fileName, string expected)
     {
-        Assert.Equal(expected, UpdateManager.ajn(Path.Combine(Path.GetTempPath(), fileName)));
+        Assert.Equal(expected, UpdateManager.GetPackageVersion(Path.Combine(Path.GetTempPath(), fileName)));
     }
 }
