@@ -18,9 +18,9 @@ public class SimConnectTests
         aircraft.AddToClientDataDefinition(Area.Status, 0, 4, 0f, 0);
         aircraft.SetClientData(Area.Status, Area.Status, SIMCONNECT_CLIENT_DATA_SET_FLAG.DEFAULT, 0, new PackedHeader { Signature = 2 });
 
-        SimConnectManager.vj().vj(IntPtr.Zero);
-        SimConnectManager.vj().vr();
-        SimConnectManager.vj().vr();
+        SimConnectManager.GetInstance().Attach(IntPtr.Zero);
+        SimConnectManager.GetInstance().ReceiveMessages();
+        SimConnectManager.GetInstance().ReceiveMessages();
 
         Assert.Contains(messages, m => m.Severity == MessageSeverity.Success && m.Message.Contains("registration"));
         object sent = null;

@@ -51,13 +51,13 @@ public sealed partial class SimConnectManager
     private const string RegistrationDataName = "IXTEDEX.C919X.UserRegistrationData";
     private const string RegistrationStatusName = "IXTEDEX.C919X.RegistrationStatus";
 
-    public static SimConnectManager vj()
+    public static SimConnectManager GetInstance()
     {
         return instance;
     }
 
     // Keeps the window that receives SimConnect's messages, and connects
-    public void vj(nint handle)
+    public void Attach(nint handle)
     {
         windowHandle = handle;
         reconnectTimer = new Timer(_ => Reconnect(), null, Timeout.Infinite, Timeout.Infinite);
@@ -67,13 +67,13 @@ public sealed partial class SimConnectManager
         }
     }
 
-    public int akc()
+    public int GetMessageId()
     {
         return WM_USER_SIMCONNECT;
     }
 
     // Receives what the simulator sent
-    public void vr()
+    public void ReceiveMessages()
     {
         lock (connectionLock)
         {
@@ -85,7 +85,7 @@ public sealed partial class SimConnectManager
     {
         try
         {
-            simConnect = new SimConnect("IXTEDEX Installer", windowHandle, (uint)akc(), null, 0);
+            simConnect = new SimConnect("IXTEDEX Installer", windowHandle, (uint)GetMessageId(), null, 0);
             simConnect.OnRecvOpen += OnRecvOpen;
             simConnect.OnRecvClientData += OnRecvClientData;
             simConnect.MapClientDataNameToID(RegistrationDataName, DataId.IXTEDEX_C919X_USER_REGISTRATION_DATA_ID);

@@ -31,17 +31,17 @@ public sealed partial class MainWindow : Window
 	{
 		base.OnSourceInitialized(e);
 		GetHwndSource().AddHook(WndProc);
-		SimConnectManager.vj().vj(GetHwndSource().Handle);
+		SimConnectManager.GetInstance().Attach(GetHwndSource().Handle);
 	}
 
 	private IntPtr WndProc(IntPtr hwnd, int msg, IntPtr wParam, IntPtr lParam, ref bool handled)
 	{
 		try
 		{
-			if (msg == SimConnectManager.vj().akc())
+			if (msg == SimConnectManager.GetInstance().GetMessageId())
 			{
 				Logger.Debug(StringResources.Get(1288282867), StringResources.Get(1288282769), 65);
-				SimConnectManager.vj().vr();
+				SimConnectManager.GetInstance().ReceiveMessages();
 			}
 		}
 		catch (Exception)
