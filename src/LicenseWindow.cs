@@ -54,14 +54,14 @@ namespace Downloader.Ui
         {
             NotificationService.GetInstance().Show(StringResources.Get(1288282539), MessageSeverity.Info);
             Close();
-            var od = new Microsoft.Win32.OpenFileDialog { Filter = StringResources.Get(1288282182), FilterIndex = 1, Multiselect = false };
+            var dialog = new Microsoft.Win32.OpenFileDialog { Filter = StringResources.Get(1288282182), FilterIndex = 1, Multiselect = false };
 
-            if (od.ShowDialog() == true)
+            if (dialog.ShowDialog() == true)
             {
-                var p_nme = od.FileName;
-                Logger.Info(StringResources.Get(1288282132) + p_nme, StringResources.Get(1288282154), 113);
+                var fileName = dialog.FileName;
+                Logger.Info(StringResources.Get(1288282132) + fileName, StringResources.Get(1288282154), 113);
 
-                if (await UpdateManager.InstallFromPackageAsync(_product.GetId(), _isAlternate, p_nme))
+                if (await UpdateManager.InstallFromPackageAsync(_product.GetId(), _isAlternate, fileName))
                 {
                     Logger.Info(StringResources.Get(1288282295) + _product.ProductName + StringResources.Get(1288283993), StringResources.Get(1288282154), 120);
                     NotificationService.GetInstance().Show(_product.ProductName + StringResources.Get(1288284024), MessageSeverity.Success);

@@ -77,7 +77,7 @@ public static partial class UpdateManager
 
     private static async Task<List<DownloadInfo>> GetChangedFilesAsync(StatusLogger logger, Record manifest, string installRoot)
     {
-        List<DownloadInfo> filesToDownload2 = new List<DownloadInfo>();
+        List<DownloadInfo> filesToDownload = new List<DownloadInfo>();
         try
         {
             logger.Info(StringResources.Get(1288275088));
@@ -101,11 +101,11 @@ public static partial class UpdateManager
                 }
                 if (needsDownload)
                 {
-                    filesToDownload2.Add(file);
+                    filesToDownload.Add(file);
                 }
             }
-            logger.Info($"Downloaded {filesToDownload2.Count} of {manifest.content.Count} files");
-            return filesToDownload2;
+            logger.Info($"Downloaded {filesToDownload.Count} of {manifest.content.Count} files");
+            return filesToDownload;
         }
         catch (Exception ex)
         {
@@ -116,21 +116,21 @@ public static partial class UpdateManager
 
     private static async Task<string> ResolveInstallDirectoryAsync(StatusLogger logger)
     {
-        bool item = logger.Is2020() ? primaryRootCached : secondaryRootCached;
-        string text = logger.Is2020() ? primaryRoot : secondaryRoot;
-        if (!item)
+        bool cached = logger.Is2020() ? primaryRootCached : secondaryRootCached;
+        string root = logger.Is2020() ? primaryRoot : secondaryRoot;
+        if (!cached)
         {
             logger.Warning("JalteLix root not cached, running discovery");
-            text = AskForCommunityFolder();
-            if (string.IsNullOrEmpty(text))
+            root = AskForCommunityFolder();
+            if (string.IsNullOrEmpty(root))
             {
                 logger.Info("No installation found");
                 return null;
             }
         }
-        text = Path.Combine(text, logger.GetProduct().GetInstallPath());
-        logger.Info("JalteLix root found: " + text);
-        return text;
+        root = Path.Combine(root, logger.GetProduct().GetInstallPath());
+        logger.Info("JalteLix root found: " + root);
+        return root;
     }
 
     public static async Task<bool> InstallFromPackageAsync(int productId, bool is2020, string packagePath)
@@ -230,14 +230,14 @@ public static partial class UpdateManager
         }
     }
 
-    private static async Task DeleteDirectoryAsync(string Directory)
+    private static async Task DeleteDirectoryAsync(string directory)
     {
         try
         {
-            if (System.IO.Directory.Exists(Directory))
+            if (Directory.Exists(directory))
             {
-                await Task.Run(() => System.IO.Directory.Delete(Directory, true));
-                Logger.Debug("Successfully deleted temporary zip file " + Directory, StringResources.Get(1288275644), 723);
+                await Task.Run(() => Directory.Delete(directory, true));
+                Logger.Debug("Successfully deleted temporary zip file " + directory, StringResources.Get(1288275644), 723);
             }
         }
         catch (Exception ex)
