@@ -61,14 +61,13 @@ public sealed partial class MainWindow : Window
 
 	private void AnimateContent()
 	{
-		DoubleAnimation doubleAnimation = new DoubleAnimation
+		DoubleAnimation fadeIn = new DoubleAnimation
 		{
 			From = 0.0,
 			To = 1.0,
 			Duration = TimeSpan.FromMilliseconds(500L),
 			FillBehavior = FillBehavior.HoldEnd
 		};
-		DoubleAnimation fadeIn = doubleAnimation;
 		ContentHost.BeginAnimation(UIElement.OpacityProperty, fadeIn);
 	}
 

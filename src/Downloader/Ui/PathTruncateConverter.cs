@@ -21,11 +21,10 @@ public sealed class PathTruncateConverter : IValueConverter
 
 	public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
 	{
-		if (!(value is string text))
+		if (!(value is string path))
 		{
 			return value;
 		}
-		string path = text;
 		if (string.IsNullOrEmpty(path))
 		{
 			return value;
