@@ -173,18 +173,17 @@ public sealed class DownloadProgress : INotifyPropertyChanged
 
 	public void UpdateDownloadStatus(string fileName, long bytesReceived, long totalBytes, string status)
 	{
-		DownloadProgress owner = this;
 		Application.Current?.Dispatcher.Invoke(delegate
 		{
-			owner.currentStatus = status;
-			owner.ProgressText = fileName;
-			owner.ProgressValue = bytesReceived;
-			owner.MaxValue = totalBytes;
-			owner.IsIndeterminate = (bytesReceived == 0);
-			owner.IsVisible = true;
-			owner.IsDownloadMode = true;
-			owner.IsFileOperationInProgress = false;
-			owner.UpdateSpeedEstimate(bytesReceived, totalBytes);
+			currentStatus = status;
+			ProgressText = fileName;
+			ProgressValue = bytesReceived;
+			MaxValue = totalBytes;
+			IsIndeterminate = (bytesReceived == 0);
+			IsVisible = true;
+			IsDownloadMode = true;
+			IsFileOperationInProgress = false;
+			UpdateSpeedEstimate(bytesReceived, totalBytes);
 		});
 	}
 

@@ -11,14 +11,10 @@ public sealed class ProgressSizeConverter : IMultiValueConverter
 	{
 		if (values.Length >= 2)
 		{
-			object obj = values[0];
-			if (obj is double)
+			if (values[0] is double received)
 			{
-				double received = (double)obj;
-				obj = values[1];
-				if (obj is double)
+				if (values[1] is double total)
 				{
-					double total = (double)obj;
 					double receivedMb = received / 1048576.0;
 					double totalMb = total / 1048576.0;
 					if (totalMb >= 1024.0)
